@@ -1,0 +1,8 @@
+namespace SelvoTix.Essentials.Enums;
+
+public enum ErrorType
+{
+    Error,
+    Warning,
+    Hint
+}
