@@ -1,6 +1,12 @@
 using Avalonia;
+using Avalonia.Controls;
 using Avalonia.Headless;
-using Avalonia.Themes.Fluent;
+using Avalonia.Threading;
+using Prism.Ioc;
+using SelvoTix.Core.Launcher;
+using SelvoTix.Core.Services;
+using SelvoTix.Core.Views.Windows;
+using SelvoTix.Studio.Desktop;
 using SelvoTix.Tests;
 
 [assembly: AvaloniaTestApplication(typeof(TestApp))]
@@ -8,10 +14,32 @@ using SelvoTix.Tests;
 
 namespace SelvoTix.Tests;
 
-public class TestApp : Application
+/// <summary>Starts the program's own app headless; each test composes it afresh on a temporary data folder.</summary>
+public static class TestApp
 {
-    public override void Initialize() => Styles.Add(new FluentTheme());
+    public static AppBuilder BuildAvaloniaApp() =>
+        Program.BuildAvaloniaApp().UseSkia().UseHeadless(new AvaloniaHeadlessPlatformOptions { UseHeadlessDrawing = false });
 
-    public static AppBuilder BuildAvaloniaApp() => AppBuilder.Configure<TestApp>().UseSkia()
-        .UseHeadless(new AvaloniaHeadlessPlatformOptions { UseHeadlessDrawing = false });
+    public static string NewFolder() => Directory.CreateTempSubdirectory("selvotix").FullName;
+
+    public static (IContainerProvider Container, MainView View, Window Window) Start(string? appData = null)
+    {
+        var container = ((App)Application.Current!).Compose(new Paths(appData ?? NewFolder()));
+        var view = App.CreateMainView(container);
+        var window = new Window { Content = view, Width = 1200, Height = 800 };
+        window.Show();
+        Dispatcher.UIThread.RunJobs();
+        return (container, view, window);
+    }
+
+    /// <summary>Lets the app run until the condition holds, for at most five seconds.</summary>
+    public static async Task Until(Func<bool> condition)
+    {
+        for (var i = 0; i < 500 && !condition(); i++)
+        {
+            Dispatcher.UIThread.RunJobs();
+            await Task.Delay(10);
+        }
+        Assert.True(condition());
+    }
 }

@@ -47,7 +47,7 @@ public class SearchBox : UserControl
         };
         button.Bind(IsVisibleProperty, this.GetObservable(SearchButtonVisibleProperty));
         button.Click += (_, _) => RaiseEvent(new RoutedEventArgs(SearchEvent));
-        DockPanel.SetDock(button, Dock.Right);
+        DockPanel.SetDock(button, Avalonia.Controls.Dock.Right);
         Content = new DockPanel { Children = { button, box } };
     }
 

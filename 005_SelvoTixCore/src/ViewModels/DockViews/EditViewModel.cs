@@ -1,0 +1,42 @@
+using System.Windows.Input;
+using AvaloniaEdit;
+using AvaloniaEdit.Document;
+using CommunityToolkit.Mvvm.Input;
+using SelvoTix.Essentials.ViewModels;
+
+namespace SelvoTix.Core.ViewModels.DockViews;
+
+/// <summary>An editor document of a file.</summary>
+public class EditViewModel : ExtendedDocument
+{
+    public EditViewModel(string fullPath, string text) : base(fullPath, Path.GetFileName(fullPath))
+    {
+        FullPath = fullPath;
+        Editor = new TextEditor { Document = new TextDocument(text), ShowLineNumbers = true };
+        Editor.Document.UndoStack.ClearAll();
+        Undo = new RelayCommand(() => Editor.Undo());
+        Redo = new RelayCommand(() => Editor.Redo());
+        // The status bar binds the caret through Editor, so a caret move renews that binding.
+        Editor.TextArea.Caret.PositionChanged += (_, _) => OnPropertyChanged(nameof(Editor));
+    }
+
+    public TextEditor Editor { get; }
+
+    public override ICommand Undo { get; }
+
+    public override ICommand Redo { get; }
+
+    public bool IsDirty => !Editor.Document.UndoStack.IsOriginalFile;
+
+    public void Save()
+    {
+        File.WriteAllText(FullPath!, Editor.Text);
+        Editor.Document.UndoStack.MarkAsOriginalFile();
+    }
+
+    public void GoToLine(int line)
+    {
+        Editor.TextArea.Caret.Location = new TextLocation(Math.Min(line, Editor.Document.LineCount), 1);
+        Editor.ScrollToLine(line);
+    }
+}

@@ -1,0 +1,47 @@
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Windows.Input;
+using CommunityToolkit.Mvvm.ComponentModel;
+using SelvoTix.Core.ViewModels.DockViews;
+using SelvoTix.Essentials.Models;
+using SelvoTix.Essentials.Services;
+using SelvoTix.Essentials.ViewModels;
+
+namespace SelvoTix.Core.ViewModels.Windows;
+
+public class MainWindowViewModel : ObservableObject
+{
+    public MainWindowViewModel(IPaths paths, IWindowService windowService, IDockService dockService,
+        IApplicationStateService applicationStateService)
+    {
+        Paths = paths;
+        DockService = dockService;
+        ApplicationStateService = applicationStateService;
+        MainMenu = windowService.MainMenu;
+        RoundToolBarExtension = windowService.GetUiExtensions("MainWindowRoundToolBar");
+        BottomRightExtension = windowService.GetUiExtensions("MainWindowBottomRight");
+        ((INotifyPropertyChanged)dockService).PropertyChanged += (_, e) =>
+        {
+            if (e.PropertyName == nameof(IDockService.CurrentDocument)) OnPropertyChanged(nameof(CurrentEditor));
+        };
+    }
+
+    public IPaths Paths { get; }
+
+    public IDockService DockService { get; }
+
+    public IApplicationStateService ApplicationStateService { get; }
+
+    public ObservableCollection<MenuItemViewModel> MainMenu { get; }
+
+    public ObservableCollection<UiExtension> RoundToolBarExtension { get; }
+
+    public ObservableCollection<UiExtension> BottomRightExtension { get; }
+
+    /// <summary>Quick options of the current document's language; no part adds any.</summary>
+    public ObservableCollection<MenuItemViewModel> TypeAssistanceQuickOptions { get; } = [];
+
+    public EditViewModel? CurrentEditor => DockService.CurrentDocument as EditViewModel;
+
+    public ICommand? OpenSettings { get; init; }
+}

@@ -1,0 +1,7 @@
+namespace SelvoTix.Essentials.Enums;
+
+public enum DockShowLocation
+{
+    Left,
+    Bottom
+}

@@ -1,0 +1,17 @@
+using Avalonia;
+using Prism.Modularity;
+using SelvoTix.Core.Launcher;
+
+namespace SelvoTix.Studio.Desktop;
+
+public static class Program
+{
+    [STAThread]
+    public static void Main(string[] args) => BuildAvaloniaApp().StartWithClassicDesktopLifetime(args);
+
+    public static AppBuilder BuildAvaloniaApp() =>
+        AppBuilder.Configure(() => new App(Modules())).UsePlatformDetect().WithInterFont().LogToTrace();
+
+    /// <summary>The parts that the app loads, in order.</summary>
+    public static IModule[] Modules() => [];
+}
