@@ -3,6 +3,8 @@ using Avalonia.Controls;
 using Avalonia.Controls.ApplicationLifetimes;
 using Avalonia.Input;
 using Avalonia.Markup.Xaml;
+using Avalonia.Media;
+using Avalonia.Styling;
 using CommunityToolkit.Mvvm.Input;
 using Prism.Ioc;
 using Prism.Modularity;
@@ -11,8 +13,10 @@ using SelvoTix.Core.ViewModels.DockViews;
 using SelvoTix.Core.ViewModels.Windows;
 using SelvoTix.Core.Views.Windows;
 using SelvoTix.Essentials.Controls;
+using SelvoTix.Essentials.Models.Settings;
 using SelvoTix.Essentials.Services;
 using SelvoTix.Essentials.ViewModels;
+using SelvoTix.Settings.Services;
 
 namespace SelvoTix.Core.Launcher;
 
@@ -30,14 +34,16 @@ public class App(params IModule[] modules) : Application
     /// </summary>
     public IContainerProvider Compose(IPaths paths)
     {
-        var container = new Container();
+        var container = new Prism.Ioc.Container();
         container.RegisterInstance(paths);
         container.RegisterSingleton<IWindowService, WindowService>();
         container.RegisterSingleton<IDockService, DockService>();
         container.RegisterSingleton<IApplicationStateService, ApplicationStateService>();
+        container.RegisterSingleton<ISettingsService, SettingsService>();
         container.RegisterSingleton<MainWindowViewModel>();
         foreach (var module in modules) module.RegisterTypes(container);
         ContainerLocator.SetContainerExtension(container);
+        RegisterSettings(container.Resolve<ISettingsService>());
 
         var windowService = container.Resolve<IWindowService>();
         foreach (var top in new[] { "_File", "_View", "_Help" })
@@ -59,6 +65,24 @@ public class App(params IModule[] modules) : Application
             Command = new RelayCommand(() => windowService.Show(new AboutView { DataContext = container.Resolve<AboutViewModel>() }))
         });
         return container;
+    }
+
+    private void RegisterSettings(ISettingsService settings)
+    {
+        settings.RegisterSetting("General", "Appearance", "General.Theme", new ComboBoxSetting("Theme", "Light", ["Light", "Dark"]));
+        settings.RegisterSetting("General", "Appearance", "General.AccentColor",
+            new ColorSetting("Accent colour", Color.Parse("#007ACC")) { HoverDescription = "Colour of the status bar" });
+        settings.GetSettingObservable<string>("General.Theme")
+            .Subscribe(theme => RequestedThemeVariant = theme == "Dark" ? ThemeVariant.Dark : ThemeVariant.Light);
+        settings.GetSettingObservable<Color>("General.AccentColor")
+            .Subscribe(color => Resources["ThemeAccentBrush"] = new SolidColorBrush(color));
+        settings.RegisterSetting("Editor", "Text", "Editor.ShowLineNumbers", new CheckBoxSetting("Show line numbers", true));
+        settings.RegisterSetting("Editor", "Text", "Editor.FontFamily", new ComboBoxSearchSetting("Editor font", "monospace",
+            ["monospace", ..FontManager.Current.SystemFonts.Select(f => f.Name).Order()])
+        {
+            MarkdownDocumentation = "The font of the editor. Type a part of its name to narrow the list."
+        });
+        settings.RegisterSetting("Editor", "Text", "Editor.FontSize", new SliderSetting("Editor font size", 14, 8, 40, 1));
     }
 
     public static MainView CreateMainView(IContainerProvider container)

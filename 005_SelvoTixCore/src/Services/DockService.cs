@@ -23,15 +23,17 @@ public partial class DockService : ObservableObject, IDockService
 {
     private readonly Factory _factory;
     private readonly IWindowService _windowService;
+    private readonly ISettingsService _settings;
     private readonly DocumentDock _documents;
     private readonly Dictionary<DockShowLocation, ToolDock> _toolDocks = new();
     private readonly Dictionary<ExtendedTool, (Tool Dockable, ToolDock Home)> _tools = new();
 
     [ObservableProperty] private ExtendedDocument? _currentDocument;
 
-    public DockService(IWindowService windowService, WelcomeScreenViewModel welcome)
+    public DockService(IWindowService windowService, ISettingsService settings, WelcomeScreenViewModel welcome)
     {
         _windowService = windowService;
+        _settings = settings;
         _factory = new DocumentFactory(this);
         _documents = new DocumentDock { Id = "Documents", IsCollapsable = false, CanCreateDocument = false, CanCloseLastDockable = true };
         _toolDocks[DockShowLocation.Left] = new ToolDock { Id = "Left", Proportion = 0.2, Alignment = Alignment.Left };
@@ -88,7 +90,7 @@ public partial class DockService : ObservableObject, IDockService
         if (document == null)
         {
             if (!File.Exists(fullPath)) return null;
-            document = AddDocument(new EditViewModel(fullPath, await File.ReadAllTextAsync(fullPath)));
+            document = AddDocument(new EditViewModel(fullPath, await File.ReadAllTextAsync(fullPath), _settings));
         }
         Activate(document);
         if (line > 0) (document.Context as EditViewModel)?.GoToLine(line);

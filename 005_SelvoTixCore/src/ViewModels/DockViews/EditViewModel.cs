@@ -1,7 +1,9 @@
 using System.Windows.Input;
+using Avalonia.Media;
 using AvaloniaEdit;
 using AvaloniaEdit.Document;
 using CommunityToolkit.Mvvm.Input;
+using SelvoTix.Essentials.Services;
 using SelvoTix.Essentials.ViewModels;
 
 namespace SelvoTix.Core.ViewModels.DockViews;
@@ -9,10 +11,13 @@ namespace SelvoTix.Core.ViewModels.DockViews;
 /// <summary>An editor document of a file.</summary>
 public class EditViewModel : ExtendedDocument
 {
-    public EditViewModel(string fullPath, string text) : base(fullPath, Path.GetFileName(fullPath))
+    public EditViewModel(string fullPath, string text, ISettingsService settings) : base(fullPath, Path.GetFileName(fullPath))
     {
         FullPath = fullPath;
-        Editor = new TextEditor { Document = new TextDocument(text), ShowLineNumbers = true };
+        Editor = new TextEditor { Document = new TextDocument(text) };
+        settings.GetSettingObservable<bool>("Editor.ShowLineNumbers").Subscribe(show => Editor.ShowLineNumbers = show);
+        settings.GetSettingObservable<string>("Editor.FontFamily").Subscribe(font => Editor.FontFamily = new FontFamily(font));
+        settings.GetSettingObservable<double>("Editor.FontSize").Subscribe(size => Editor.FontSize = size);
         Editor.Document.UndoStack.ClearAll();
         Undo = new RelayCommand(() => Editor.Undo());
         Redo = new RelayCommand(() => Editor.Redo());

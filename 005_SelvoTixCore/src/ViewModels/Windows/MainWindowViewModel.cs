@@ -2,18 +2,28 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows.Input;
 using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
 using SelvoTix.Core.ViewModels.DockViews;
 using SelvoTix.Essentials.Models;
 using SelvoTix.Essentials.Services;
 using SelvoTix.Essentials.ViewModels;
+using SelvoTix.Settings.Services;
+using SelvoTix.Settings.ViewModels;
+using SelvoTix.Settings.Views;
 
 namespace SelvoTix.Core.ViewModels.Windows;
 
 public class MainWindowViewModel : ObservableObject
 {
     public MainWindowViewModel(IPaths paths, IWindowService windowService, IDockService dockService,
-        IApplicationStateService applicationStateService)
+        IApplicationStateService applicationStateService, SettingsService settingsService)
     {
+        OpenSettings = new RelayCommand(() =>
+        {
+            var settings = new ApplicationSettingsView { DataContext = new ApplicationSettingsViewModel(settingsService, windowService) };
+            settings.Closed += (_, _) => settingsService.Revert();
+            windowService.Show(settings);
+        });
         Paths = paths;
         DockService = dockService;
         ApplicationStateService = applicationStateService;
@@ -43,5 +53,5 @@ public class MainWindowViewModel : ObservableObject
 
     public EditViewModel? CurrentEditor => DockService.CurrentDocument as EditViewModel;
 
-    public ICommand? OpenSettings { get; init; }
+    public ICommand OpenSettings { get; }
 }
