@@ -1,6 +1,8 @@
 using Avalonia;
 using Prism.Modularity;
 using SelvoTix.Core.Launcher;
+using SelvoTix.ProjectExplorer;
+using SelvoTix.UniversalFpgaProjectSystem;
 
 namespace SelvoTix.Studio.Desktop;
 
@@ -13,5 +15,5 @@ public static class Program
         AppBuilder.Configure(() => new App(Modules())).UsePlatformDetect().WithInterFont().LogToTrace();
 
     /// <summary>The parts that the app loads, in order.</summary>
-    public static IModule[] Modules() => [];
+    public static IModule[] Modules() => [new ProjectExplorerModule(), new UniversalFpgaProjectSystemModule()];
 }

@@ -86,10 +86,12 @@ public class WindowService : IWindowService
         return answer;
     }
 
+    public TopLevel? TopLevel => Avalonia.Controls.TopLevel.GetTopLevel(MainView);
+
     public void ShowNotification(string title, string message, NotificationType type = NotificationType.Information,
         string? buttonText = null, Action? buttonAction = null)
     {
-        if (_notifications == null && TopLevel.GetTopLevel(MainView) is { } topLevel)
+        if (_notifications == null && TopLevel is { } topLevel)
         {
             _notifications = new WindowNotificationManager(topLevel) { Position = NotificationPosition.BottomRight, MaxItems = 3 };
             _notifications.ApplyTemplate();

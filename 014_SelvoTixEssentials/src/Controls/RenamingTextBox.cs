@@ -16,6 +16,8 @@ public class RenamingTextBox : TextBox
 
     private string? _original;
 
+    public RenamingTextBox() => Classes.Add("Renaming");
+
     protected override Type StyleKeyOverride => typeof(TextBox);
 
     public Action<string>? RenameAction { get => GetValue(RenameActionProperty); set => SetValue(RenameActionProperty, value); }

@@ -24,6 +24,9 @@ public interface IWindowService
     /// <summary>Asks a yes/no question; true for yes.</summary>
     Task<bool> ShowYesNoAsync(string title, string message);
 
+    /// <summary>The top level of the main view, for file pickers and the clipboard.</summary>
+    TopLevel? TopLevel { get; }
+
     void ShowNotification(string title, string message, NotificationType type = NotificationType.Information,
         string? buttonText = null, Action? buttonAction = null);
 }

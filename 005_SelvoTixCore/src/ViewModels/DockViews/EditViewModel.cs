@@ -21,7 +21,7 @@ public class EditViewModel : ExtendedDocument
         Editor.Document.UndoStack.ClearAll();
         Undo = new RelayCommand(() => Editor.Undo());
         Redo = new RelayCommand(() => Editor.Redo());
-        // The status bar binds the caret through Editor, so a caret move renews that binding.
+        // Tells the main window that the caret moved.
         Editor.TextArea.Caret.PositionChanged += (_, _) => OnPropertyChanged(nameof(Editor));
     }
 

@@ -15,6 +15,9 @@ namespace SelvoTix.Core.ViewModels.Windows;
 
 public class MainWindowViewModel : ObservableObject
 {
+    private EditViewModel? _editor;
+    private bool _renewingEditor;
+
     public MainWindowViewModel(IPaths paths, IWindowService windowService, IDockService dockService,
         IApplicationStateService applicationStateService, SettingsService settingsService)
     {
@@ -32,7 +35,11 @@ public class MainWindowViewModel : ObservableObject
         BottomRightExtension = windowService.GetUiExtensions("MainWindowBottomRight");
         ((INotifyPropertyChanged)dockService).PropertyChanged += (_, e) =>
         {
-            if (e.PropertyName == nameof(IDockService.CurrentDocument)) OnPropertyChanged(nameof(CurrentEditor));
+            if (e.PropertyName != nameof(IDockService.CurrentDocument)) return;
+            if (_editor != null) _editor.PropertyChanged -= OnCaretMoved;
+            _editor = dockService.CurrentDocument as EditViewModel;
+            if (_editor != null) _editor.PropertyChanged += OnCaretMoved;
+            OnPropertyChanged(nameof(CurrentEditor));
         };
     }
 
@@ -51,7 +58,16 @@ public class MainWindowViewModel : ObservableObject
     /// <summary>Quick options of the current document's language; no part adds any.</summary>
     public ObservableCollection<MenuItemViewModel> TypeAssistanceQuickOptions { get; } = [];
 
-    public EditViewModel? CurrentEditor => DockService.CurrentDocument as EditViewModel;
+    public EditViewModel? CurrentEditor => _renewingEditor ? null : _editor;
+
+    /// <summary>The caret has no change notification, so passing through null makes the status bar read it again.</summary>
+    private void OnCaretMoved(object? sender, PropertyChangedEventArgs e)
+    {
+        _renewingEditor = true;
+        OnPropertyChanged(nameof(CurrentEditor));
+        _renewingEditor = false;
+        OnPropertyChanged(nameof(CurrentEditor));
+    }
 
     public ICommand OpenSettings { get; }
 }
