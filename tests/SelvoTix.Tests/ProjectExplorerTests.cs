@@ -133,7 +133,7 @@ public class ProjectExplorerTests
 
         Select(vm, root);
         vm.ConstructContextMenu(topLevel);
-        Assert.Equal(["New File", "New Folder", "Close Project"], vm.TreeViewContextMenu.Select(m => m.Header));
+        Assert.Equal(["New File", "New Folder", "Close Project"], vm.TreeViewContextMenu.Take(3).Select(m => m.Header));
         vm.TreeViewContextMenu[2].Command!.Execute(null);
         Assert.Empty(service.Projects);
     }

@@ -26,7 +26,7 @@ public partial class DockService : ObservableObject, IDockService
     private readonly ISettingsService _settings;
     private readonly DocumentDock _documents;
     private readonly Dictionary<DockShowLocation, ToolDock> _toolDocks = new();
-    private readonly Dictionary<ExtendedTool, (Tool Dockable, ToolDock Home)> _tools = new();
+    private readonly Dictionary<string, (Tool Dockable, ToolDock Home)> _tools = new();
 
     [ObservableProperty] private ExtendedDocument? _currentDocument;
 
@@ -70,15 +70,15 @@ public partial class DockService : ObservableObject, IDockService
     {
         var dockable = new Tool { Id = tool.Id, Title = tool.Title, Context = tool, Content = new ViewLocator().Build(tool) };
         var home = _toolDocks[location];
-        _tools[tool] = (dockable, home);
-        _windowService.RegisterMenuItem("_View", new MenuItemViewModel(tool.Title) { Command = new RelayCommand(() => Show(tool)) });
+        _tools[tool.Id] = (dockable, home);
+        _windowService.RegisterMenuItem("_View", new MenuItemViewModel(tool.Title) { Command = new RelayCommand(() => Show(tool.Id)) });
         _factory.AddDockable(home, dockable);
         _factory.SetActiveDockable(home.VisibleDockables![0]);
     }
 
-    public void Show(ExtendedTool tool)
+    public void Show(string toolId)
     {
-        var (dockable, home) = _tools[tool];
+        var (dockable, home) = _tools[toolId];
         if (dockable.Owner is not IDock { VisibleDockables: { } shown } || !shown.Contains(dockable)) _factory.AddDockable(home, dockable);
         Activate(dockable);
     }

@@ -84,10 +84,7 @@ public partial class ProjectExplorerViewModel : ExtendedTool
     /// <summary>Shows the entries whose name holds the search text, or the projects when there is none.</summary>
     public void OnSearch() => Items = string.IsNullOrEmpty(SearchString)
         ? _service.Projects
-        : _service.Projects.SelectMany(Descendants).Where(n => n.Header.Contains(SearchString, StringComparison.OrdinalIgnoreCase)).ToList();
-
-    private static IEnumerable<IProjectExplorerNode> Descendants(IProjectExplorerNode node) =>
-        (node.Children ?? []).SelectMany(c => Descendants(c).Prepend(c));
+        : _service.Projects.SelectMany(p => p.Descendants()).Where(n => n.Header.Contains(SearchString, StringComparison.OrdinalIgnoreCase)).ToList();
 
     public void ConstructContextMenu(TopLevel topLevel)
     {

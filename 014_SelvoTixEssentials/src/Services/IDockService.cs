@@ -15,7 +15,7 @@ public interface IDockService
     void RegisterTool(ExtendedTool tool, DockShowLocation location);
 
     /// <summary>Shows and activates a registered tool, also after it was closed.</summary>
-    void Show(ExtendedTool tool);
+    void Show(string toolId);
 
     /// <summary>Opens the file in an editor, or activates its editor, and moves the caret to the line (from 1).</summary>
     Task<ExtendedDocument?> OpenFileAsync(string fullPath, int line = 0);

@@ -1,7 +1,13 @@
+using CommunityToolkit.Mvvm.Input;
 using Prism.Ioc;
 using Prism.Modularity;
 using SelvoTix.Essentials.Services;
+using SelvoTix.Essentials.ViewModels;
 using SelvoTix.UniversalFpgaProjectSystem.Models;
+using SelvoTix.UniversalFpgaProjectSystem.Services;
+using SelvoTix.UniversalFpgaProjectSystem.Toolchains;
+using SelvoTix.UniversalFpgaProjectSystem.ViewModels;
+using SelvoTix.UniversalFpgaProjectSystem.Views;
 
 namespace SelvoTix.UniversalFpgaProjectSystem;
 
@@ -9,11 +15,26 @@ public class UniversalFpgaProjectSystemModule : IModule
 {
     public void RegisterTypes(IContainerRegistry containerRegistry)
     {
+        containerRegistry.RegisterSingleton<FpgaService>();
+        containerRegistry.RegisterSingleton<YosysToolchain>();
     }
 
     public void OnInitialized(IContainerProvider containerProvider)
     {
-        containerProvider.Resolve<IProjectExplorerService>()
-            .RegisterProjectType(".fpgaproj", path => new UniversalFpgaProjectRoot(path));
+        var fpga = containerProvider.Resolve<FpgaService>();
+        var windowService = containerProvider.Resolve<IWindowService>();
+        var explorer = containerProvider.Resolve<IProjectExplorerService>();
+        fpga.Toolchains.Add(containerProvider.Resolve<YosysToolchain>());
+        explorer.RegisterProjectType(".fpgaproj", path => new UniversalFpgaProjectRoot(path, fpga));
+        explorer.RegisterContextMenu((selected, menu) =>
+        {
+            if (selected is not [UniversalFpgaProjectRoot project]) return;
+            menu.Add(new MenuItemViewModel("Project Settings")
+            {
+                Command = new RelayCommand(() => windowService.Show(new UniversalFpgaProjectSettingsEditorView
+                    { DataContext = new UniversalFpgaProjectSettingsEditorViewModel(project, fpga) }))
+            });
+            menu.Add(new MenuItemViewModel("Compile") { Command = new AsyncRelayCommand(() => fpga.CompileAsync(project)) });
+        });
     }
 }
