@@ -1,6 +1,7 @@
 using Avalonia;
 using Prism.Modularity;
 using SelvoTix.Core.Launcher;
+using SelvoTix.Cyc5000;
 using SelvoTix.ErrorList;
 using SelvoTix.ProjectExplorer;
 using SelvoTix.UniversalFpgaProjectSystem;
@@ -16,5 +17,5 @@ public static class Program
         AppBuilder.Configure(() => new App(Modules())).UsePlatformDetect().WithInterFont().LogToTrace();
 
     /// <summary>The parts that the app loads, in order.</summary>
-    public static IModule[] Modules() => [new ProjectExplorerModule(), new ErrorListModule(), new UniversalFpgaProjectSystemModule()];
+    public static IModule[] Modules() => [new ProjectExplorerModule(), new ErrorListModule(), new UniversalFpgaProjectSystemModule(), new Cyc5000Module()];
 }

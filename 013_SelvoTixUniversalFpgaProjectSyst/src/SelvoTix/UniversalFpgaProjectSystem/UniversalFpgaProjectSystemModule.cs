@@ -34,6 +34,11 @@ public class UniversalFpgaProjectSystemModule : IModule
                 Command = new RelayCommand(() => windowService.Show(new UniversalFpgaProjectSettingsEditorView
                     { DataContext = new UniversalFpgaProjectSettingsEditorViewModel(project, fpga) }))
             });
+            menu.Add(new MenuItemViewModel("Pin Planner")
+            {
+                Command = new RelayCommand(() => windowService.Show(new UniversalFpgaProjectPinPlannerView
+                    { DataContext = new UniversalFpgaProjectPinPlannerViewModel(project, fpga, windowService) }))
+            });
             menu.Add(new MenuItemViewModel("Compile") { Command = new AsyncRelayCommand(() => fpga.CompileAsync(project)) });
         });
     }
