@@ -76,7 +76,6 @@ public class CoreTests
         Assert.True(stop.IsEffectivelyVisible);
 
         stop.Command!.Execute(null);
-        await Task.Delay(100);
         Click(Assert.Single(view.VirtualDialogModels).Dialog, "No");
         await Until(() => view.VirtualDialogModels.Count == 0);
         Assert.Equal(0, terminated);

@@ -56,6 +56,7 @@ public class PinPlannerTests
         Assert.Equal(8, elements.OfType<FpgaGuiElementPinArrayViewModel>().Single().PinViewModels.Count(p => p.PinModel != null));
         Assert.Single(elements.OfType<FpgaGuiElementPinBlockViewModel>());
         Assert.Contains(elements, e => e is FpgaGuiElementTextViewModel { Text: "CYC5000" });
+        Assert.Contains(elements, e => e is FpgaGuiElementCruviLsViewModel { InterfaceModel.Interface.Pins.Count: 6 });
         var dialog = main.VirtualDialogModels.Last().Dialog;
         Assert.NotEmpty(dialog.GetVisualDescendants().OfType<FpgaGuiElementPinView>());
         Assert.Contains(vm.SelectedFpgaModel!.PinModels, p => p.Pin is { Name: "F14", Description: "CLK12M: 12 MHz clock" });

@@ -61,7 +61,6 @@ public class SettingsTests
         Assert.Equal(20d, container.Resolve<ISettingsService>().GetSettingValue<double>("Editor.FontSize"));
         (view, vm) = Open(next);
         Setting<SliderSettingViewModel>(vm).ValueText = "30";
-        await Task.Delay(100);
         vm.Close(view);
         await Until(() => next.VirtualDialogModels.Count == 0);
         Assert.Equal(20d, container.Resolve<ISettingsService>().GetSettingValue<double>("Editor.FontSize"));

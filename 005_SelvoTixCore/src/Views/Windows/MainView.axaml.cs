@@ -28,13 +28,10 @@ public partial class MainView : UserControl
         VirtualDialogModels.Add(dialog);
         
         // Completes on the window's first Closed event, so the dialog stays listed until then.
-        await Task.Run(async () =>
-        {
-            return await Observable.FromEventPattern(
-                    x => window.Closed += x,
-                    x => window.Closed -= x)
-                .Take(1);
-        });
+        await Observable.FromEventPattern(
+                x => window.Closed += x,
+                x => window.Closed -= x)
+            .Take(1);
 
         VirtualDialogModels.Remove(dialog);
         

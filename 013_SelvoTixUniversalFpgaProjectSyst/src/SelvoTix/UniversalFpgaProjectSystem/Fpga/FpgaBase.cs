@@ -7,6 +7,23 @@ namespace SelvoTix.UniversalFpgaProjectSystem.Fpga;
 /// <summary>An FPGA pin of a board, named as the toolchain knows it.</summary>
 public record FpgaPin(string Name, string Description);
 
+/// <summary>A connector of a board: its kind and, for each connector pin, the FPGA pin it reaches.</summary>
+public record FpgaInterface(string Id, string Type, Dictionary<string, string> Pins);
+
+/// <summary>A pin of an extension board and the connector pin it uses.</summary>
+public record ExtensionPin(string Name, string Description, string ConnectorPin);
+
+/// <summary>
+/// An extension board: a folder of the app data <c>Hardware</c> folder with <c>extension.json</c> (<c>Name</c>,
+/// <c>Connector</c> kind, <c>Pins</c>, <c>Gui</c>: the picture's file beside it).
+/// </summary>
+public record ExtensionDefinition(string Name, string Connector, List<ExtensionPin> Pins, string? Gui)
+{
+    public string Path { get; init; } = "";
+
+    public static ExtensionDefinition Load(string path) => FpgaBase.ReadJson(path).Deserialize<ExtensionDefinition>()! with { Path = path };
+}
+
 /// <summary>An entry of the board list; loading it gives the board.</summary>
 public interface IFpgaPackage
 {
@@ -34,6 +51,8 @@ public class FpgaBase(string? name)
 
     public List<FpgaPin> Pins { get; } = [];
 
+    public List<FpgaInterface> Interfaces { get; } = [];
+
     /// <summary>The picture definition, if the board has one.</summary>
     public JsonObject? Gui { get; private set; }
 
@@ -51,6 +70,7 @@ public class FpgaBase(string? name)
         var json = ReadJson(path);
         if (string.IsNullOrEmpty(Name)) Name = (string)json["Name"]!;
         Pins.AddRange(json["Pins"]!.Deserialize<List<FpgaPin>>()!);
+        Interfaces.AddRange(json["Interfaces"]?.Deserialize<List<FpgaInterface>>() ?? []);
         if ((string?)json["Gui"] is { } gui) Gui = ReadJson(Beside(path, gui));
     }
 }

@@ -2,7 +2,9 @@ using System.Collections.ObjectModel;
 using System.Text.RegularExpressions;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
+using SelvoTix.Essentials.ViewModels;
 using SelvoTix.UniversalFpgaProjectSystem.Fpga;
+using SelvoTix.UniversalFpgaProjectSystem.ViewModels;
 
 namespace SelvoTix.UniversalFpgaProjectSystem.Models;
 
@@ -33,6 +35,9 @@ public record FpgaConnection(FpgaPinModel PinModel, FpgaNodeModel NodeModel)
 
 public partial class FpgaPinModel(FpgaPin pin, FpgaModel fpgaModel) : ObservableObject
 {
+    /// <summary>The FPGA pin that this pin reaches: itself, or for a pin of an extension the pin of its connector.</summary>
+    public FpgaPin BoardPin { get; set; } = pin;
+
     [ObservableProperty] [NotifyPropertyChangedFor(nameof(ConnectedNode), nameof(ToolTipText))]
     private FpgaConnection? _connection;
 
@@ -62,16 +67,29 @@ public partial class FpgaModel : ObservableObject
     [ObservableProperty] private FpgaPinModel? _selectedPinModel;
     [ObservableProperty] private FpgaNodeModel? _selectedNodeModel;
 
-    public FpgaModel(FpgaBase fpga, IEnumerable<FpgaNode> nodes)
+    [ObservableProperty] private FpgaExtensionModel? _selectedExtensionModel;
+
+    public FpgaModel(FpgaBase fpga, IEnumerable<FpgaNode> nodes, List<ExtensionDefinition> extensions)
     {
         Fpga = fpga;
+        AvailableExtensions = extensions;
+        Interfaces = fpga.Interfaces.Select(i => new InterfaceModel(i, this)).ToList();
+        DisconnectCommand = new RelayCommand(() => DisconnectExtension(SelectedExtensionModel));
         PinModels = new(fpga.Pins.Select(p => new FpgaPinModel(p, this)));
         NodeModels = nodes.Select(n => new FpgaNodeModel(n)).ToList();
         VisiblePinModels = new(PinModels);
         VisibleNodeModels = new(NodeModels);
+        PinModels.CollectionChanged += (_, _) => OnSearchTextPinsChanged(SearchTextPins);
     }
 
     public FpgaBase Fpga { get; }
+
+    public List<ExtensionDefinition> AvailableExtensions { get; }
+
+    public List<InterfaceModel> Interfaces { get; }
+
+    /// <summary>Disconnects the selected extension.</summary>
+    public RelayCommand DisconnectCommand { get; }
 
     public ObservableCollection<FpgaPinModel> PinModels { get; }
 
@@ -93,6 +111,47 @@ public partial class FpgaModel : ObservableObject
     {
         visible.Clear();
         foreach (var item in items) visible.Add(item);
+    }
+
+    public FpgaExtensionModel ConnectExtension(ExtensionDefinition definition, InterfaceModel connector)
+    {
+        DisconnectExtension(connector.ConnectedExtensionViewModel?.FpgaExtensionModel);
+        var extension = new FpgaExtensionModel(definition, connector);
+        extension.PinModels.AddRange(definition.Pins.Select(p => new FpgaPinModel(new FpgaPin(p.Name, $"{definition.Name}: {p.Description}"), this)));
+        foreach (var pin in extension.PinModels) PinModels.Add(pin);
+        MoveExtension(extension, connector);
+        return extension;
+    }
+
+    /// <summary>Puts an extension on a connector; its pins then reach the FPGA pins of that connector.</summary>
+    public void MoveExtension(FpgaExtensionModel extension, InterfaceModel connector)
+    {
+        extension.InterfaceModel.ConnectedExtensionViewModel = null;
+        extension.InterfaceModel = connector;
+        foreach (var (pin, model) in extension.Definition.Pins.Zip(extension.PinModels))
+            model.BoardPin = Fpga.Pins.First(p => p.Name == connector.Interface.Pins[pin.ConnectorPin]);
+        connector.ConnectedExtensionViewModel = new GenericExtensionViewModel(extension);
+    }
+
+    public void DisconnectExtension(FpgaExtensionModel? extension)
+    {
+        if (extension == null) return;
+        foreach (var pin in extension.PinModels)
+        {
+            Disconnect(pin);
+            PinModels.Remove(pin);
+        }
+        extension.InterfaceModel.ConnectedExtensionViewModel = null;
+        if (SelectedExtensionModel == extension) SelectedExtensionModel = null;
+    }
+
+    public void ToggleSelectExtension(object? extension) =>
+        SelectedExtensionModel = SelectedExtensionModel == extension ? null : extension as FpgaExtensionModel;
+
+    partial void OnSelectedExtensionModelChanged(FpgaExtensionModel? oldValue, FpgaExtensionModel? newValue)
+    {
+        if (oldValue != null) oldValue.IsSelected = false;
+        if (newValue != null) newValue.IsSelected = true;
     }
 
     partial void OnSelectedPinModelChanged(FpgaPinModel? oldValue, FpgaPinModel? newValue)
@@ -125,4 +184,30 @@ public partial class FpgaModel : ObservableObject
         connection.PinModel.Connection = null;
         connection.NodeModel.Connection = null;
     }
+}
+
+/// <summary>A connector of the board, with the menu of the extensions that fit it and the one connected.</summary>
+public partial class InterfaceModel(FpgaInterface connector, FpgaModel fpgaModel) : ObservableObject
+{
+    [ObservableProperty] private GenericExtensionViewModel? _connectedExtensionViewModel;
+
+    public FpgaInterface Interface { get; } = connector;
+
+    public FpgaModel FpgaModel { get; } = fpgaModel;
+
+    public ObservableCollection<MenuItemViewModel> InterfaceMenu => new(fpgaModel.AvailableExtensions
+        .Where(e => e.Connector == Interface.Type)
+        .Select(e => new MenuItemViewModel(e.Name) { Command = new RelayCommand(() => fpgaModel.ConnectExtension(e, this)) }));
+}
+
+/// <summary>An extension board connected to a connector of the board.</summary>
+public partial class FpgaExtensionModel(ExtensionDefinition definition, InterfaceModel interfaceModel) : ObservableObject
+{
+    [ObservableProperty] private bool _isSelected;
+
+    public ExtensionDefinition Definition { get; } = definition;
+
+    public InterfaceModel InterfaceModel { get; set; } = interfaceModel;
+
+    public List<FpgaPinModel> PinModels { get; } = [];
 }

@@ -17,6 +17,9 @@ public class FpgaService(IWindowService windowService, IPaths paths)
     /// <summary>The boards that parts register and those in the app data <c>Hardware</c> folder (a folder with <c>fpga.json</c>).</summary>
     public ObservableCollection<IFpgaPackage> FpgaPackages { get; } = [];
 
+    /// <summary>The extension boards in the app data <c>Hardware</c> folder (a folder with <c>extension.json</c>).</summary>
+    public List<ExtensionDefinition> Extensions { get; } = [];
+
     public void RegisterFpgaPackage(IFpgaPackage package)
     {
         _registered.Add(package);
@@ -25,6 +28,8 @@ public class FpgaService(IWindowService windowService, IPaths paths)
 
     public void ReloadFpgaPackages()
     {
+        Extensions.Clear();
+        Extensions.AddRange(Directory.GetFiles(paths.HardwareDirectory, "extension.json", SearchOption.AllDirectories).Select(ExtensionDefinition.Load));
         FpgaPackages.Clear();
         foreach (var package in _registered) FpgaPackages.Add(package);
         foreach (var file in Directory.GetFiles(paths.HardwareDirectory, "fpga.json", SearchOption.AllDirectories))

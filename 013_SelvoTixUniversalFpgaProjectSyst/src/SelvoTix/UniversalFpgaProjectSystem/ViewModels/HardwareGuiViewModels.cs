@@ -18,12 +18,39 @@ public partial class GenericFpgaViewModel(FpgaModel fpgaModel, HardwareGuiViewMo
     public HardwareGuiViewModel? Image { get; } = image;
 }
 
+/// <summary>An extension board on a connector, with its picture once loaded.</summary>
+public partial class GenericExtensionViewModel : ObservableObject
+{
+    [ObservableProperty] private bool _isLoading = true;
+    [ObservableProperty] private HardwareGuiViewModel? _guiModel;
+
+    public GenericExtensionViewModel(FpgaExtensionModel extension)
+    {
+        FpgaExtensionModel = extension;
+        _ = LoadAsync();
+    }
+
+    public FpgaExtensionModel FpgaExtensionModel { get; }
+
+    private async Task LoadAsync()
+    {
+        var definition = FpgaExtensionModel.Definition;
+        if (definition.Gui != null)
+        {
+            var json = await Task.Run(() => Fpga.FpgaBase.ReadJson(Fpga.FpgaBase.Beside(definition.Path, definition.Gui)));
+            GuiModel = HardwareGuiViewModel.Load(json, name => FpgaExtensionModel.PinModels.FirstOrDefault(p => p.Pin.Name == name));
+        }
+        IsLoading = false;
+    }
+}
+
 /// <summary>An element of a picture, at X, Y of its canvas; the JSON field <c>Type</c> names its kind.</summary>
 [JsonPolymorphic(TypeDiscriminatorPropertyName = "Type")]
 [JsonDerivedType(typeof(FpgaGuiElementPinViewModel), "Pin")]
 [JsonDerivedType(typeof(FpgaGuiElementPinArrayViewModel), "PinArray")]
 [JsonDerivedType(typeof(FpgaGuiElementPinBlockViewModel), "PinBlock")]
 [JsonDerivedType(typeof(FpgaGuiElementTextViewModel), "Text")]
+[JsonDerivedType(typeof(FpgaGuiElementCruviLsViewModel), "CruviLs")]
 public class HardwareGuiElementViewModelBase
 {
     public double X { get; init; }
@@ -47,8 +74,8 @@ public class HardwareGuiViewModel
 
     public List<HardwareGuiElementViewModelBase> Elements { get; init; } = [];
 
-    /// <summary>Reads a picture definition, joining each pin element to the pin of the model that it names.</summary>
-    public static HardwareGuiViewModel Load(JsonObject json, FpgaModel model)
+    /// <summary>Reads a picture definition, joining each pin element to the pin that it names.</summary>
+    public static HardwareGuiViewModel Load(JsonObject json, Func<string?, FpgaPinModel?> pinModel)
     {
         var gui = json.Deserialize<HardwareGuiViewModel>(Options)!;
         foreach (var pin in gui.Elements.SelectMany(e => e switch
@@ -58,7 +85,7 @@ public class HardwareGuiViewModel
                      FpgaGuiElementPinBlockViewModel b => b.PinViewModels,
                      _ => []
                  }))
-            pin.PinModel = model.PinModels.FirstOrDefault(p => p.Pin.Name == pin.Pin);
+            pin.PinModel = pinModel(pin.Pin);
         return gui;
     }
 

@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using System.Text.Json.Nodes;
 using Avalonia.Input;
 using CommunityToolkit.Mvvm.ComponentModel;
 using SelvoTix.Essentials.Models;
@@ -7,6 +8,7 @@ using SelvoTix.Essentials.ViewModels;
 using SelvoTix.UniversalFpgaProjectSystem.Fpga;
 using SelvoTix.UniversalFpgaProjectSystem.Models;
 using SelvoTix.UniversalFpgaProjectSystem.Services;
+using SelvoTix.UniversalFpgaProjectSystem.ViewModels.FpgaGuiElements;
 
 namespace SelvoTix.UniversalFpgaProjectSystem.ViewModels;
 
@@ -61,13 +63,22 @@ public partial class UniversalFpgaProjectPinPlannerViewModel : FlexibleWindowVie
         var top = Project.TopEntity is { } file && Project.TopModule is { } module
             ? FpgaNode.ReadPorts(File.ReadAllText(Path.Combine(Project.FullPath, file)), module)
             : [];
-        var model = new FpgaModel(fpga, top);
-        if (fpga.Name == (string?)Project.Properties["Fpga"] && File.Exists(ConstraintsFile))
-            foreach (var words in File.ReadAllLines(ConstraintsFile).Select(l => l.Split(' ', StringSplitOptions.RemoveEmptyEntries)))
+        var model = new FpgaModel(fpga, top, _fpgaService.Extensions);
+        if (fpga.Name == (string?)Project.Properties["Fpga"])
+        {
+            foreach (var (connector, extension) in Project.Properties["Extensions"]?.AsObject() ?? [])
+                if (model.Interfaces.FirstOrDefault(i => i.Interface.Id == connector) is { } interfaceModel &&
+                    _fpgaService.Extensions.FirstOrDefault(e => e.Name == (string?)extension) is { } definition)
+                    model.ConnectExtension(definition, interfaceModel);
+            foreach (var words in File.Exists(ConstraintsFile) ? File.ReadAllLines(ConstraintsFile).Select(l => l.Split(' ', StringSplitOptions.RemoveEmptyEntries)) : [])
                 if (words is ["set_io", var node, var pin] && model.NodeModels.FirstOrDefault(n => n.Node.Name == node) is { } nodeModel &&
-                    model.PinModels.FirstOrDefault(p => p.Pin.Name == pin) is { } pinModel)
+                    model.PinModels.LastOrDefault(p => p.BoardPin.Name == pin) is { } pinModel)
                     model.ConnectPin(pinModel, nodeModel);
-        return new GenericFpgaViewModel(model, fpga.Gui == null ? null : HardwareGuiViewModel.Load(fpga.Gui, model));
+        }
+        var gui = fpga.Gui == null ? null : HardwareGuiViewModel.Load(fpga.Gui, name => model.PinModels.FirstOrDefault(p => p.Pin.Name == name));
+        foreach (var connector in gui?.Elements.OfType<FpgaGuiElementCruviLsViewModel>() ?? [])
+            connector.InterfaceModel = model.Interfaces.FirstOrDefault(i => i.Interface.Id == connector.Interface);
+        return new GenericFpgaViewModel(model, gui);
     }
 
     public Task RefreshFpgasButtonAsync(object? window)
@@ -82,8 +93,10 @@ public partial class UniversalFpgaProjectPinPlannerViewModel : FlexibleWindowVie
     {
         if (SelectedFpgaModel is not { } model) return;
         Project.Properties["Fpga"] = model.Fpga.Name;
+        Project.Properties["Extensions"] = new JsonObject(model.Interfaces.Where(i => i.ConnectedExtensionViewModel != null)
+            .Select(i => KeyValuePair.Create(i.Interface.Id, (JsonNode?)i.ConnectedExtensionViewModel!.FpgaExtensionModel.Definition.Name)));
         Project.Save();
-        File.WriteAllLines(ConstraintsFile, model.Connections.Select(c => $"set_io {c.Node.Name} {c.Pin.Name}"));
+        File.WriteAllLines(ConstraintsFile, model.Connections.Select(c => $"set_io {c.Node.Name} {c.PinModel.BoardPin.Name}"));
     }
 
     public void SaveAndClose(object? window)

@@ -65,3 +65,11 @@ public class FpgaGuiElementTextViewModel : HardwareGuiElementViewModelBase
 
     public FontWeight FontWeight { get; init; } = FontWeight.Normal;
 }
+
+/// <summary>A CRUVI LS connector, whose menu connects an extension board to the board's connector it names.</summary>
+public class FpgaGuiElementCruviLsViewModel : HardwareGuiElementViewModelBase
+{
+    public string? Interface { get; init; }
+
+    [JsonIgnore] public InterfaceModel? InterfaceModel { get; set; }
+}
