@@ -4,6 +4,7 @@ using SelvoTix.Core.Launcher;
 using SelvoTix.Cyc5000;
 using SelvoTix.ErrorList;
 using SelvoTix.ProjectExplorer;
+using SelvoTix.SearchList;
 using SelvoTix.UniversalFpgaProjectSystem;
 
 namespace SelvoTix.Studio.Desktop;
@@ -17,5 +18,5 @@ public static class Program
         AppBuilder.Configure(() => new App(Modules())).UsePlatformDetect().WithInterFont().LogToTrace();
 
     /// <summary>The parts that the app loads, in order.</summary>
-    public static IModule[] Modules() => [new ProjectExplorerModule(), new ErrorListModule(), new UniversalFpgaProjectSystemModule(), new Cyc5000Module()];
+    public static IModule[] Modules() => [new ProjectExplorerModule(), new ErrorListModule(), new SearchListModule(), new UniversalFpgaProjectSystemModule(), new Cyc5000Module()];
 }
