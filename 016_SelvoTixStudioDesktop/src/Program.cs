@@ -1,5 +1,6 @@
 using Avalonia;
 using Prism.Modularity;
+using SelvoTix.ApplicationCommands;
 using SelvoTix.Core.Launcher;
 using SelvoTix.Cyc5000;
 using SelvoTix.ErrorList;
@@ -18,5 +19,5 @@ public static class Program
         AppBuilder.Configure(() => new App(Modules())).UsePlatformDetect().WithInterFont().LogToTrace();
 
     /// <summary>The parts that the app loads, in order.</summary>
-    public static IModule[] Modules() => [new ProjectExplorerModule(), new ErrorListModule(), new SearchListModule(), new UniversalFpgaProjectSystemModule(), new Cyc5000Module()];
+    public static IModule[] Modules() => [new ApplicationCommandsModule(), new ProjectExplorerModule(), new ErrorListModule(), new SearchListModule(), new UniversalFpgaProjectSystemModule(), new Cyc5000Module()];
 }

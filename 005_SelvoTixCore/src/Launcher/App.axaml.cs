@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.ApplicationLifetimes;
@@ -13,6 +14,7 @@ using SelvoTix.Core.ViewModels.DockViews;
 using SelvoTix.Core.ViewModels.Windows;
 using SelvoTix.Core.Views.Windows;
 using SelvoTix.Essentials.Controls;
+using SelvoTix.Essentials.Models;
 using SelvoTix.Essentials.Models.Settings;
 using SelvoTix.Essentials.Services;
 using SelvoTix.Essentials.ViewModels;
@@ -51,11 +53,9 @@ public class App(params IModule[] modules) : Application
         foreach (var module in modules) module.OnInitialized(container);
 
         var dockService = container.Resolve<IDockService>();
-        windowService.RegisterMenuItem("_File", new MenuItemViewModel("_Save")
-        {
-            Command = new RelayCommand(() => (dockService.CurrentDocument as EditViewModel)?.Save()),
-            InputGesture = new KeyGesture(Key.S, KeyModifiers.Control)
-        });
+        var save = new RelayCommand(() => (dockService.CurrentDocument as EditViewModel)?.Save(), () => dockService.CurrentDocument is EditViewModel);
+        ((INotifyPropertyChanged)dockService).PropertyChanged += (_, _) => save.NotifyCanExecuteChanged();
+        windowService.RegisterMenuItem("_File", new MenuItemViewModel("_Save") { Command = save, InputGesture = new KeyGesture(Key.S, KeyModifiers.Control) });
         windowService.RegisterMenuItem("_File", new MenuItemViewModel("E_xit")
         {
             Command = new RelayCommand(() => (ApplicationLifetime as IClassicDesktopStyleApplicationLifetime)?.Shutdown())
@@ -64,6 +64,11 @@ public class App(params IModule[] modules) : Application
         {
             Command = new RelayCommand(() => windowService.Show(new AboutView { DataContext = container.Resolve<AboutViewModel>() }))
         });
+        var commands = container.Resolve<IApplicationCommandService>();
+        foreach (var item in windowService.MainMenu.SelectMany(m => m.Items!).Where(i => i.Command != null))
+            commands.RegisterCommand(new ApplicationCommand(item.Header.Replace("_", ""), item.Command!, item.InputGesture));
+        commands.RegisterCommand(new ApplicationCommand("Settings", container.Resolve<MainWindowViewModel>().OpenSettings,
+            new KeyGesture(Key.S, KeyModifiers.Control | KeyModifiers.Alt)));
         return container;
     }
 
@@ -89,6 +94,8 @@ public class App(params IModule[] modules) : Application
     {
         var view = new MainView { DataContext = container.Resolve<MainWindowViewModel>() };
         container.Resolve<WindowService>().MainView = view;
+        foreach (var command in container.Resolve<IApplicationCommandService>().ApplicationCommands.Where(c => c.ActiveGesture != null))
+            view.KeyBindings.Add(new KeyBinding { Gesture = command.ActiveGesture!, Command = command });
         return view;
     }
 
@@ -97,25 +104,16 @@ public class App(params IModule[] modules) : Application
         if (ApplicationLifetime is IClassicDesktopStyleApplicationLifetime desktop)
         {
             var container = Compose(new Paths());
+            var view = CreateMainView(container);
             var window = new AdvancedWindow(new FlexibleWindow
             {
                 Title = "SelvoTix Studio", Icon = container.Resolve<IPaths>().AppIconPath, PrefWidth = 1280, PrefHeight = 800,
-                WindowStartupLocation = WindowStartupLocation.CenterScreen, Content = CreateMainView(container)
+                WindowStartupLocation = WindowStartupLocation.CenterScreen, Content = view
             });
-            AddKeyBindings(window, container.Resolve<IWindowService>().MainMenu);
+            // The gestures also work while nothing inside the view has the focus.
+            window.KeyBindings.AddRange(view.KeyBindings);
             desktop.MainWindow = window;
         }
         base.OnFrameworkInitializationCompleted();
-    }
-
-    /// <summary>The gestures that menu entries show work as key bindings of the window.</summary>
-    private static void AddKeyBindings(Window window, IEnumerable<MenuItemViewModel> items)
-    {
-        foreach (var item in items)
-        {
-            if (item is { InputGesture: { } gesture, Command: { } command })
-                window.KeyBindings.Add(new KeyBinding { Gesture = gesture, Command = command, CommandParameter = item.CommandParameter });
-            AddKeyBindings(window, item.Items ?? []);
-        }
     }
 }

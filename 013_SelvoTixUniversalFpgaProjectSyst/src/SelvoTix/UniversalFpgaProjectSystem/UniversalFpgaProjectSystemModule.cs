@@ -1,6 +1,8 @@
+using Avalonia.Input;
 using CommunityToolkit.Mvvm.Input;
 using Prism.Ioc;
 using Prism.Modularity;
+using SelvoTix.Essentials.Models;
 using SelvoTix.Essentials.Services;
 using SelvoTix.Essentials.ViewModels;
 using SelvoTix.UniversalFpgaProjectSystem.Models;
@@ -25,6 +27,9 @@ public class UniversalFpgaProjectSystemModule : IModule
         var windowService = containerProvider.Resolve<IWindowService>();
         var explorer = containerProvider.Resolve<IProjectExplorerService>();
         fpga.Toolchains.Add(containerProvider.Resolve<YosysToolchain>());
+        containerProvider.Resolve<IApplicationCommandService>().RegisterCommand(new ApplicationCommand("Compile",
+            new AsyncRelayCommand(() => fpga.CompileAsync((UniversalFpgaProjectRoot)explorer.ActiveProject!),
+                () => explorer.ActiveProject is UniversalFpgaProjectRoot), new KeyGesture(Key.F5)));
         explorer.RegisterProjectType(".fpgaproj", path => new UniversalFpgaProjectRoot(path, fpga));
         explorer.RegisterContextMenu((selected, menu) =>
         {
