@@ -5,6 +5,7 @@ using SelvoTix.Core.Launcher;
 using SelvoTix.Cyc5000;
 using SelvoTix.ErrorList;
 using SelvoTix.LibraryExplorer;
+using SelvoTix.PackageManager;
 using SelvoTix.ProjectExplorer;
 using SelvoTix.SearchList;
 using SelvoTix.UniversalFpgaProjectSystem;
@@ -20,5 +21,5 @@ public static class Program
         AppBuilder.Configure(() => new App(Modules())).UsePlatformDetect().WithInterFont().LogToTrace();
 
     /// <summary>The parts that the app loads, in order.</summary>
-    public static IModule[] Modules() => [new ApplicationCommandsModule(), new ProjectExplorerModule(), new LibraryExplorerModule(), new ErrorListModule(), new SearchListModule(), new UniversalFpgaProjectSystemModule(), new Cyc5000Module()];
+    public static IModule[] Modules() => [new ApplicationCommandsModule(), new ProjectExplorerModule(), new LibraryExplorerModule(), new PackageManagerModule(), new ErrorListModule(), new SearchListModule(), new UniversalFpgaProjectSystemModule(), new Cyc5000Module()];
 }

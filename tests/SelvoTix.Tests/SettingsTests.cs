@@ -39,7 +39,7 @@ public class SettingsTests
         var (view, vm) = Open(main);
         Dispatcher.UIThread.RunJobs();
 
-        Assert.Equal(["General", "Editor"], vm.SettingPages.Select(p => p.Name));
+        Assert.Equal(["General", "Editor", "Package Manager"], vm.SettingPages.Select(p => p.Name));
         vm.SelectedItem = vm.SettingPages[1].Items[0];
         Dispatcher.UIThread.RunJobs();
         Assert.Same(vm.SettingPages[1], vm.SelectedPage);

@@ -2,6 +2,7 @@ using SelvoTix.Essentials.Controls;
 using SelvoTix.Essentials.Services;
 using SelvoTix.Essentials.ViewModels;
 using SelvoTix.Settings.Services;
+using SelvoTix.Settings.Views;
 
 namespace SelvoTix.Settings.ViewModels;
 
@@ -28,6 +29,16 @@ public class ApplicationSettingsViewModel(SettingsService settingsService, IWind
     public SettingsPageViewModel? SelectedPage => SelectedItem as SettingsPageViewModel ??
                                                   SettingPages.FirstOrDefault(p => p.Items.Contains(SelectedItem)) ??
                                                   SettingPages.FirstOrDefault();
+
+    /// <summary>Opens the settings window, at the given page; closing it without Save drops the changes.</summary>
+    public static void Show(SettingsService settingsService, IWindowService windowService, string? page = null)
+    {
+        var vm = new ApplicationSettingsViewModel(settingsService, windowService);
+        vm.SelectedItem = vm.SettingPages.FirstOrDefault(p => p.Name == page);
+        var view = new ApplicationSettingsView { DataContext = vm };
+        view.Closed += (_, _) => settingsService.Revert();
+        windowService.Show(view);
+    }
 
     public void Save(FlexibleWindow window)
     {

@@ -9,7 +9,6 @@ using SelvoTix.Essentials.Services;
 using SelvoTix.Essentials.ViewModels;
 using SelvoTix.Settings.Services;
 using SelvoTix.Settings.ViewModels;
-using SelvoTix.Settings.Views;
 
 namespace SelvoTix.Core.ViewModels.Windows;
 
@@ -21,12 +20,7 @@ public class MainWindowViewModel : ObservableObject
     public MainWindowViewModel(IPaths paths, IWindowService windowService, IDockService dockService,
         IApplicationStateService applicationStateService, SettingsService settingsService)
     {
-        OpenSettings = new RelayCommand(() =>
-        {
-            var settings = new ApplicationSettingsView { DataContext = new ApplicationSettingsViewModel(settingsService, windowService) };
-            settings.Closed += (_, _) => settingsService.Revert();
-            windowService.Show(settings);
-        });
+        OpenSettings = new RelayCommand(() => ApplicationSettingsViewModel.Show(settingsService, windowService));
         Paths = paths;
         DockService = dockService;
         ApplicationStateService = applicationStateService;

@@ -44,8 +44,8 @@ public class SliderSetting(string title, double defaultValue, double min, double
 
 public class ColorSetting(string title, Color defaultValue) : SettingBase(title, defaultValue);
 
-/// <summary>A setting edited by a control of its own, which works on <see cref="SettingBase.Value"/>.</summary>
-public class CustomSetting(string title, object defaultValue, Control control) : SettingBase(title, defaultValue)
+/// <summary>A setting edited by a control of its own, made for each view that shows it and working on <see cref="SettingBase.Value"/>.</summary>
+public class CustomSetting(string title, object defaultValue, Func<CustomSetting, Control> control) : SettingBase(title, defaultValue)
 {
-    public Control Control { get; } = control;
+    public Control Control => control(this);
 }

@@ -29,6 +29,7 @@ public partial class UniversalFpgaProjectPinPlannerViewModel : FlexibleWindowVie
     {
         Project = project;
         _fpgaService = fpgaService;
+        fpgaService.ReloadFpgaPackages();
         PinPlannerExtensions = windowService.GetUiExtensions("PinPlanner");
         SelectedFpgaPackage = FpgaPackages.FirstOrDefault(p => p.Name == (string?)project.Properties["Fpga"]);
     }
