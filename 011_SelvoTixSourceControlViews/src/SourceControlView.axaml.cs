@@ -1,5 +1,6 @@
 using Avalonia;
 using Avalonia.Controls;
+using Avalonia.Controls.Templates;
 using Avalonia.Data;
 using Avalonia.Interactivity;
 using Avalonia.Layout;
@@ -16,6 +17,7 @@ public partial class SourceControlView : UserControl
     public SourceControlView()
     {
         InitializeComponent();
+        ChangesList.ItemTemplate = new FuncDataTemplate<object>((_, _) => BuildChangeItem());
     }
 
     /// <summary>

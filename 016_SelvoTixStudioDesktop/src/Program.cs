@@ -8,6 +8,7 @@ using SelvoTix.LibraryExplorer;
 using SelvoTix.PackageManager;
 using SelvoTix.ProjectExplorer;
 using SelvoTix.SearchList;
+using SelvoTix.SourceControl;
 using SelvoTix.UniversalFpgaProjectSystem;
 
 namespace SelvoTix.Studio.Desktop;
@@ -21,5 +22,5 @@ public static class Program
         AppBuilder.Configure(() => new App(Modules())).UsePlatformDetect().WithInterFont().LogToTrace();
 
     /// <summary>The parts that the app loads, in order.</summary>
-    public static IModule[] Modules() => [new ApplicationCommandsModule(), new ProjectExplorerModule(), new LibraryExplorerModule(), new PackageManagerModule(), new ErrorListModule(), new SearchListModule(), new UniversalFpgaProjectSystemModule(), new Cyc5000Module()];
+    public static IModule[] Modules() => [new ApplicationCommandsModule(), new ProjectExplorerModule(), new LibraryExplorerModule(), new PackageManagerModule(), new ErrorListModule(), new SearchListModule(), new SourceControlModule(), new UniversalFpgaProjectSystemModule(), new Cyc5000Module()];
 }

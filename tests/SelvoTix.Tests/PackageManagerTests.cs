@@ -1,5 +1,4 @@
 using System.Net;
-using System.Net.Sockets;
 using Prism.Ioc;
 using SelvoTix.Core.ViewModels.Windows;
 using SelvoTix.Core.Views.Windows;
@@ -17,13 +16,8 @@ public class PackageManagerTests
     /// <summary>Serves the stand-in package source on a free loopback port, as the README's static server does.</summary>
     private static string Serve()
     {
-        var folder = AppContext.BaseDirectory;
-        while (!Directory.Exists(Path.Combine(folder, "stubs", "package-source"))) folder = Path.GetDirectoryName(folder)!;
-        folder = Path.Combine(folder, "stubs", "package-source");
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        var url = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/";
-        probe.Stop();
+        var folder = RepositoryFolder("stubs/package-source");
+        var url = $"http://127.0.0.1:{FreePort()}/";
         var listener = new HttpListener { Prefixes = { url } };
         listener.Start();
         _ = Task.Run(async () =>

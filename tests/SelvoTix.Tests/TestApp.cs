@@ -42,4 +42,21 @@ public static class TestApp
         }
         Assert.True(condition());
     }
+
+    /// <summary>A folder of the repository, found above the test's own folder.</summary>
+    public static string RepositoryFolder(string relative)
+    {
+        var folder = AppContext.BaseDirectory;
+        while (!Path.Exists(Path.Combine(folder, relative))) folder = Path.GetDirectoryName(folder)!;
+        return Path.Combine(folder, relative);
+    }
+
+    public static int FreePort()
+    {
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        var port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
+    }
 }
