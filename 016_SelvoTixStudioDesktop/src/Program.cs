@@ -9,6 +9,7 @@ using SelvoTix.PackageManager;
 using SelvoTix.ProjectExplorer;
 using SelvoTix.SearchList;
 using SelvoTix.SourceControl;
+using SelvoTix.TerminalManager;
 using SelvoTix.UniversalFpgaProjectSystem;
 
 namespace SelvoTix.Studio.Desktop;
@@ -22,5 +23,5 @@ public static class Program
         AppBuilder.Configure(() => new App(Modules())).UsePlatformDetect().WithInterFont().LogToTrace();
 
     /// <summary>The parts that the app loads, in order.</summary>
-    public static IModule[] Modules() => [new ApplicationCommandsModule(), new ProjectExplorerModule(), new LibraryExplorerModule(), new PackageManagerModule(), new ErrorListModule(), new SearchListModule(), new SourceControlModule(), new UniversalFpgaProjectSystemModule(), new Cyc5000Module()];
+    public static IModule[] Modules() => [new ApplicationCommandsModule(), new ProjectExplorerModule(), new LibraryExplorerModule(), new PackageManagerModule(), new ErrorListModule(), new SearchListModule(), new SourceControlModule(), new TerminalManagerModule(), new UniversalFpgaProjectSystemModule(), new Cyc5000Module()];
 }
