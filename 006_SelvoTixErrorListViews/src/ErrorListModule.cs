@@ -1,20 +1,17 @@
 using Prism.Ioc;
-using Prism.Modularity;
 using SelvoTix.ErrorList.Services;
 using SelvoTix.ErrorList.ViewModels;
 using SelvoTix.Essentials.Enums;
 using SelvoTix.Essentials.Services;
+using SelvoTix.Essentials.ViewModels;
 
 namespace SelvoTix.ErrorList;
 
-public class ErrorListModule : IModule
+public class ErrorListModule() : ToolModule<ErrorListViewModel>(DockShowLocation.Bottom)
 {
-    public void RegisterTypes(IContainerRegistry containerRegistry)
+    public override void RegisterTypes(IContainerRegistry containerRegistry)
     {
         containerRegistry.RegisterSingleton<IErrorService, ErrorService>();
-        containerRegistry.RegisterSingleton<ErrorListViewModel>();
+        base.RegisterTypes(containerRegistry);
     }
-
-    public void OnInitialized(IContainerProvider containerProvider) =>
-        containerProvider.Resolve<IDockService>().RegisterTool(containerProvider.Resolve<ErrorListViewModel>(), DockShowLocation.Bottom);
 }

@@ -1,15 +1,7 @@
-using Prism.Ioc;
-using Prism.Modularity;
 using SelvoTix.Essentials.Enums;
-using SelvoTix.Essentials.Services;
+using SelvoTix.Essentials.ViewModels;
 using SelvoTix.TerminalManager.ViewModels;
 
 namespace SelvoTix.TerminalManager;
 
-public class TerminalManagerModule : IModule
-{
-    public void RegisterTypes(IContainerRegistry containerRegistry) => containerRegistry.RegisterSingleton<TerminalManagerViewModel>();
-
-    public void OnInitialized(IContainerProvider containerProvider) =>
-        containerProvider.Resolve<IDockService>().RegisterTool(containerProvider.Resolve<TerminalManagerViewModel>(), DockShowLocation.Bottom);
-}
+public class TerminalManagerModule() : ToolModule<TerminalManagerViewModel>(DockShowLocation.Bottom);

@@ -38,6 +38,21 @@ public class CoreTests
     }
 
     [Avalonia.Headless.XUnit.AvaloniaFact]
+    public void ViewMenuShowsAToolAgainAfterItWasClosed()
+    {
+        var (container, view, _) = Start();
+        var layout = container.Resolve<IDockService>().Layout!;
+        var errorList = layout.Factory!.Find(d => d.Id == "ErrorList").Single();
+
+        layout.Factory.CloseDockable(errorList);
+        Assert.Empty(layout.Factory.Find(d => d.Id == "ErrorList"));
+        RunMenu((MainWindowViewModel)view.DataContext!, "_View", "Error List");
+
+        Assert.Same(errorList, layout.Factory.Find(d => d.Id == "ErrorList").Single());
+        Assert.Same(errorList, ((Dock.Model.Core.IDock)errorList.Owner!).ActiveDockable);
+    }
+
+    [Avalonia.Headless.XUnit.AvaloniaFact]
     public async Task FileOpensInAnEditorAtItsLineUndoRevertsAndSaveWrites()
     {
         var (_, view, _) = Start();

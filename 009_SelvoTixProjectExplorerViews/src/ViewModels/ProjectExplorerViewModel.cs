@@ -18,15 +18,17 @@ public partial class ProjectExplorerViewModel : ExtendedTool
     private readonly ProjectExplorerService _service;
     private readonly IWindowService _windowService;
     private readonly IDockService _dockService;
+    private readonly IPaths _paths;
 
     [ObservableProperty] private IEnumerable<IProjectExplorerNode> _items;
 
     [ObservableProperty] private string? _searchString;
 
     public ProjectExplorerViewModel(ProjectExplorerService service, IWindowService windowService, IDockService dockService,
-        IApplicationStateService applicationStateService) : base("ProjectExplorer", "Project Explorer")
+        IApplicationStateService applicationStateService, IPaths paths) : base("ProjectExplorer", "Project Explorer")
     {
         _service = service;
+        _paths = paths;
         _windowService = windowService;
         _dockService = dockService;
         ApplicationStateService = applicationStateService;
@@ -57,8 +59,10 @@ public partial class ProjectExplorerViewModel : ExtendedTool
     public async Task NewProjectAsync()
     {
         var extension = _service.ProjectTypes.Keys.First();
-        var file = await _windowService.TopLevel!.StorageProvider.SaveFilePickerAsync(new FilePickerSaveOptions
+        var storage = _windowService.TopLevel!.StorageProvider;
+        var file = await storage.SaveFilePickerAsync(new FilePickerSaveOptions
         {
+            SuggestedStartLocation = await storage.TryGetFolderFromPathAsync(_paths.ProjectsDirectory),
             Title = "New Project", SuggestedFileName = "Project" + extension, DefaultExtension = extension,
             FileTypeChoices = [new FilePickerFileType("Project") { Patterns = ["*" + extension] }]
         });
