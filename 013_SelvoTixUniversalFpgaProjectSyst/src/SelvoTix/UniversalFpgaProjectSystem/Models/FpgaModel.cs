@@ -195,9 +195,9 @@ public partial class InterfaceModel(FpgaInterface connector, FpgaModel fpgaModel
 
     public FpgaModel FpgaModel { get; } = fpgaModel;
 
-    public ObservableCollection<MenuItemViewModel> InterfaceMenu => new(fpgaModel.AvailableExtensions
+    public ObservableCollection<MenuItemViewModel> InterfaceMenu => new(FpgaModel.AvailableExtensions
         .Where(e => e.Connector == Interface.Type)
-        .Select(e => new MenuItemViewModel(e.Name) { Command = new RelayCommand(() => fpgaModel.ConnectExtension(e, this)) }));
+        .Select(e => new MenuItemViewModel(e.Name) { Command = new RelayCommand(() => FpgaModel.ConnectExtension(e, this)) }));
 }
 
 /// <summary>An extension board connected to a connector of the board.</summary>
