@@ -92,7 +92,18 @@ public class SourceControlTests
         var server = Process.Start("python3", [RepositoryFolder("stubs/git-server/server.py"), repositories, port.ToString(), "s3cret"]);
         try
         {
-            await Task.Delay(500);
+            await Until(() =>
+            {
+                try
+                {
+                    using var client = new System.Net.Sockets.TcpClient("127.0.0.1", port);
+                    return true;
+                }
+                catch (System.Net.Sockets.SocketException)
+                {
+                    return false;
+                }
+            });
             Git(folder, "remote", "add", "origin", $"http://127.0.0.1:{port}/p.git");
 
             var push = vm.PushAsync();
