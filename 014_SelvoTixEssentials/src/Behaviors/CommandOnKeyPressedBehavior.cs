@@ -7,22 +7,26 @@ using Avalonia.Xaml.Interactivity;
 
 namespace SelvoTix.Essentials.Behaviors;
 
-/// <summary>
-/// Runs <see cref="Command"/> when a key event that <see cref="Matches"/> reaches the control; the event is
-/// then handled.
-/// </summary>
-public abstract class CommandOnKeyBehaviorBase : Behavior<Control>
+/// <summary>A behavior that runs <see cref="Command"/> with <see cref="CommandParameter"/> on an event of its control.</summary>
+public abstract class CommandBehaviorBase : Behavior<Control>
 {
     public static readonly StyledProperty<ICommand?> CommandProperty =
-        AvaloniaProperty.Register<CommandOnKeyBehaviorBase, ICommand?>(nameof(Command));
+        AvaloniaProperty.Register<CommandBehaviorBase, ICommand?>(nameof(Command));
 
     public static readonly StyledProperty<object?> CommandParameterProperty =
-        AvaloniaProperty.Register<CommandOnKeyBehaviorBase, object?>(nameof(CommandParameter));
+        AvaloniaProperty.Register<CommandBehaviorBase, object?>(nameof(CommandParameter));
 
     public ICommand? Command { get => GetValue(CommandProperty); set => SetValue(CommandProperty, value); }
 
     public object? CommandParameter { get => GetValue(CommandParameterProperty); set => SetValue(CommandParameterProperty, value); }
+}
 
+/// <summary>
+/// Runs <see cref="CommandBehaviorBase.Command"/> when a key event that <see cref="Matches"/> reaches the control; the
+/// event is then handled.
+/// </summary>
+public abstract class CommandOnKeyBehaviorBase : CommandBehaviorBase
+{
     public bool HandledEventsToo { get; set; }
 
     public RoutingStrategies Routes { get; set; } = RoutingStrategies.Bubble;
