@@ -35,8 +35,12 @@ public class PackageManagerModule : IModule
     private static Control SourcesEditor(CustomSetting setting)
     {
         var box = new TextBox { AcceptsReturn = true, MinHeight = 60, Text = string.Join('\n', (List<string>)setting.Value) };
-        box.TextChanged += (_, _) =>
-            setting.Value = (box.Text ?? "").Split('\n', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).ToList();
+        List<string> Lines() => (box.Text ?? "").Split('\n', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).ToList();
+        box.TextChanged += (_, _) => setting.Value = Lines();
+        setting.PropertyChanged += (_, _) =>
+        {
+            if (!Lines().SequenceEqual((List<string>)setting.Value)) box.Text = string.Join('\n', (List<string>)setting.Value);
+        };
         return new StackPanel { Spacing = 3, Children = { new TextBlock { Text = "Package sources (one index address per line)" }, box } };
     }
 }

@@ -1,5 +1,6 @@
 using Avalonia;
 using Avalonia.Controls;
+using Avalonia.Data;
 using Avalonia.Interactivity;
 using Avalonia.LogicalTree;
 using Avalonia.Media;
@@ -10,6 +11,7 @@ using Prism.Ioc;
 using SelvoTix.Core.ViewModels.DockViews;
 using SelvoTix.Core.ViewModels.Windows;
 using SelvoTix.Core.Views.Windows;
+using SelvoTix.Essentials.Controls;
 using SelvoTix.Essentials.Services;
 using SelvoTix.Settings.ViewModels;
 using SelvoTix.Settings.ViewModels.SettingTypes;
@@ -55,10 +57,18 @@ public class SettingsTests
         var (_, main, _) = Start(folder);
         var (view, vm) = Open(main);
         Setting<SliderSettingViewModel>(vm).ValueText = "20";
+        vm.SelectedItem = vm.SettingPages[1].Items[0];
+        Dispatcher.UIThread.RunJobs();
+        var fontBox = view.GetVisualDescendants().OfType<SearchComboBox>().Single();
+        fontBox.Text = "serif";
+        var font = fontBox.Items.Cast<string>().Last();
+        fontBox.SelectedItem = font;
+        Dispatcher.UIThread.RunJobs();
         vm.Save(view);
 
         var (container, next, _) = Start(folder);
         Assert.Equal(20d, container.Resolve<ISettingsService>().GetSettingValue<double>("Editor.FontSize"));
+        Assert.Equal(font, container.Resolve<ISettingsService>().GetSettingValue<string>("Editor.FontFamily"));
         (view, vm) = Open(next);
         Setting<SliderSettingViewModel>(vm).ValueText = "30";
         vm.Close(view);
@@ -73,6 +83,10 @@ public class SettingsTests
         var (view, vm) = Open(main);
         Setting<SliderSettingViewModel>(vm).ValueText = "22";
         Setting<CheckBoxSettingViewModel>(vm).Setting.Value = false;
+        vm.SelectedItem = vm.SettingPages[2].Items[0];
+        Dispatcher.UIThread.RunJobs();
+        var sources = view.GetVisualDescendants().OfType<TextBox>().Single(b => b.AcceptsReturn);
+        sources.Text = "http://127.0.0.1:1/index.json";
 
         var reset = vm.ResetDialogAsync(view);
         var dialog = main.VirtualDialogModels.Last().Dialog;
@@ -82,6 +96,7 @@ public class SettingsTests
         var settings = container.Resolve<ISettingsService>();
         Assert.Equal(14d, settings.GetSettingValue<double>("Editor.FontSize"));
         Assert.True(settings.GetSettingValue<bool>("Editor.ShowLineNumbers"));
+        Assert.Equal("https://packages.selvotix.com/index.json", sources.Text);
     }
 
     [Avalonia.Headless.XUnit.AvaloniaFact]
@@ -90,8 +105,8 @@ public class SettingsTests
         var (_, main, _) = Start();
         var slider = Setting<SliderSettingViewModel>(Open(main).Vm);
 
-        Assert.Throws<ArgumentException>(() => slider.ValueText = "abc");
-        Assert.Throws<ArgumentException>(() => slider.ValueText = "41");
+        Assert.Throws<DataValidationException>(() => slider.ValueText = "abc");
+        Assert.Throws<DataValidationException>(() => slider.ValueText = "41");
         Assert.Equal(14d, slider.Setting.Value);
         slider.ValueText = "12.5";
         Assert.Equal(12.5, slider.Setting.Value);

@@ -1,3 +1,4 @@
+using Avalonia.Data;
 using System.Globalization;
 using SelvoTix.Essentials.Models.Settings;
 
@@ -33,7 +34,7 @@ public class SliderSettingViewModel : SettingViewModel<SliderSetting>, System.Co
         {
             if (!double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var number) ||
                 number < Setting.Min || number > Setting.Max)
-                throw new ArgumentException($"Enter a number from {Setting.Min} to {Setting.Max}.");
+                throw new DataValidationException($"Enter a number from {Setting.Min} to {Setting.Max}.");
             Setting.Value = number;
         }
     }
