@@ -20,7 +20,7 @@ public class ErrorListTests
         IProjectFile File(IProjectRoot root, string name) => (IProjectFile)root.Children!.Single(n => n.Header == name);
         async Task<IProjectRoot> Project(string name)
         {
-            var folder = NewFolder();
+            var folder = Directory.CreateDirectory(Path.Combine(NewFolder(), name)).FullName;
             System.IO.File.WriteAllText(Path.Combine(folder, name + ".v"), "module m;\nwire w;\nendmodule\n");
             return (await explorer.CreateProjectAsync(Path.Combine(folder, name + ".fpgaproj")))!;
         }

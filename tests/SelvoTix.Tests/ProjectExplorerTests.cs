@@ -46,11 +46,12 @@ public class ProjectExplorerTests
     public async Task NewProjectIsWrittenAndOpened()
     {
         var (c, _, _) = Start();
-        var file = Path.Combine(NewFolder(), "fresh.fpgaproj");
+        var folder = NewFolder();
 
-        var root = await c.Resolve<ProjectExplorerService>().CreateProjectAsync(file);
+        var root = await c.Resolve<ProjectExplorerService>().CreateProjectAsync(Path.Combine(folder, "fresh.fpgaproj"));
 
-        Assert.True(File.Exists(file));
+        Assert.True(File.Exists(Path.Combine(folder, "fresh", "fresh.fpgaproj")));
+        Assert.Equal(Path.Combine(folder, "fresh"), root!.FullPath);
         Assert.Same(root, c.Resolve<IProjectExplorerService>().ActiveProject);
         Assert.Equal(["fresh.fpgaproj"], root!.Children!.Select(n => n.Header));
     }
@@ -194,7 +195,7 @@ public class ProjectExplorerTests
     }
 
     [Avalonia.Headless.XUnit.AvaloniaFact]
-    public async Task NamesThatExistOrAreEmptyAreRefused()
+    public async Task NamesThatExistAreEmptyOrAreNoFileNamesAreRefused()
     {
         var (_, _, vm, service, root) = await Open();
         var src = (IProjectFolder)Node(root, "src");
@@ -203,6 +204,8 @@ public class ProjectExplorerTests
         Assert.False(service.CreateFolder(root, " "));
         Node(root, "notes.txt").RequestRename!("src");
         Node(root, "notes.txt").RequestRename!("");
+        Node(src, "top.v").RequestRename!("bad/name.v");
+        Node(src, "top.v").RequestRename!("../escape.v");
         File.WriteAllText(Path.Combine(src.FullPath, "notes.txt"), "other");
         Select(vm, Node(root, "notes.txt"));
         await vm.CopyAsync();

@@ -15,7 +15,7 @@ public class SearchListTests
         var explorer = c.Resolve<ProjectExplorerService>();
         foreach (var (name, text) in new[] { ("b", "wire Wires;\n"), ("a", "module a;\n  wire clk_wire, Wire;\nendmodule\n") })
         {
-            var folder = NewFolder();
+            var folder = Directory.CreateDirectory(Path.Combine(NewFolder(), name)).FullName;
             File.WriteAllText(Path.Combine(folder, name + ".v"), text);
             await explorer.CreateProjectAsync(Path.Combine(folder, name + ".fpgaproj"));
         }

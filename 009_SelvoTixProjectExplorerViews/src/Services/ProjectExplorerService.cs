@@ -73,6 +73,10 @@ public partial class ProjectExplorerService : ObservableObject, IProjectExplorer
 
     public async Task<IProjectRoot?> CreateProjectAsync(string projectFilePath)
     {
+        var name = Path.GetFileNameWithoutExtension(projectFilePath);
+        var folder = Path.GetDirectoryName(projectFilePath)!;
+        if (Path.GetFileName(folder) != name) projectFilePath = Path.Combine(folder, name, Path.GetFileName(projectFilePath));
+        Directory.CreateDirectory(Path.GetDirectoryName(projectFilePath)!);
         if (!File.Exists(projectFilePath)) await File.WriteAllTextAsync(projectFilePath, "{}");
         return await OpenProjectAsync(projectFilePath);
     }
@@ -140,11 +144,12 @@ public partial class ProjectExplorerService : ObservableObject, IProjectExplorer
         return true;
     }
 
-    /// <summary>A name is refused, with a message, when it is empty or already taken in the folder.</summary>
+    /// <summary>A name is refused, with a message, when it is empty, no file name or already taken in the folder.</summary>
     private bool IsFree(IProjectFolder folder, string name)
     {
         var path = Path.Combine(folder.FullPath, name);
         var refusal = string.IsNullOrWhiteSpace(name) ? "A name cannot be empty."
+            : name is "." or ".." || name.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 ? $"\"{name}\" is no valid file name."
             : File.Exists(path) || Directory.Exists(path) ? $"\"{name}\" already exists in {folder.Header}."
             : null;
         if (refusal != null) _windowService.ShowNotification("Name refused", refusal, NotificationType.Error);
