@@ -2,6 +2,7 @@ using Avalonia.Controls;
 using Prism.Ioc;
 using SelvoTix.Core.Views.Windows;
 using SelvoTix.Essentials.Enums;
+using SelvoTix.Essentials.Models;
 using SelvoTix.Essentials.Services;
 using SelvoTix.ProjectExplorer.Services;
 using SelvoTix.ProjectExplorer.ViewModels;
@@ -18,13 +19,14 @@ public class FpgaCompileTests
 {
     public const string Good = "module top(input clk, input [1:0] btn, output reg [2:0] led);\n  always @(posedge clk) led <= {1'b0, btn};\nendmodule\n";
 
-    /// <summary>An FPGA project with src/top.v, set to Yosys and that top entity unless told otherwise.</summary>
-    public static async Task<(IContainerProvider C, MainView Main, UniversalFpgaProjectRoot Project)> Project(string verilog = Good, bool configure = true)
+    /// <summary>An FPGA project with src/top.v (or the file named), set to Yosys and that top entity unless told otherwise.</summary>
+    public static async Task<(IContainerProvider C, MainView Main, UniversalFpgaProjectRoot Project)> Project(string verilog = Good, bool configure = true,
+        string file = "top.v")
     {
         var folder = NewFolder();
         Directory.CreateDirectory(Path.Combine(folder, "src"));
-        File.WriteAllText(Path.Combine(folder, "src", "top.v"), verilog);
-        File.WriteAllText(Path.Combine(folder, "p.fpgaproj"), configure ? """{ "Toolchain": "Yosys", "TopEntity": "src/top.v" }""" : "{}");
+        File.WriteAllText(Path.Combine(folder, "src", file), verilog);
+        File.WriteAllText(Path.Combine(folder, "p.fpgaproj"), configure ? $$"""{ "Toolchain": "Yosys", "TopEntity": "src/{{file}}" }""" : "{}");
         var (c, main, _) = Start();
         var project = (UniversalFpgaProjectRoot)(await c.Resolve<ProjectExplorerService>().OpenProjectAsync(Path.Combine(folder, "p.fpgaproj")))!;
         return (c, main, project);
@@ -63,7 +65,7 @@ public class FpgaCompileTests
     [Avalonia.Headless.XUnit.AvaloniaFact]
     public async Task GoodDesignCompilesWhileTheStatusBarShowsATerminableProcess()
     {
-        var (c, _, project) = await Project();
+        var (c, _, project) = await Project("// This module blinks the LEDs\n" + Good);
         var state = c.Resolve<IApplicationStateService>();
 
         var compile = c.Resolve<FpgaService>().CompileAsync(project);
@@ -88,16 +90,20 @@ public class FpgaCompileTests
     }
 
     [Avalonia.Headless.XUnit.AvaloniaFact]
-    public async Task BrokenDesignPutsItsErrorLineIntoTheErrorList()
+    public async Task BrokenDesignPutsItsErrorLineIntoTheErrorListBesideOtherProjectsRows()
     {
-        var (c, main, project) = await Project("module top(input a, output b);\n  assign b = ~a\nendmodule\n");
+        var (c, main, project) = await Project("module top(input a, output b);\n  assign b = ~a\nendmodule\n", file: "my top.v");
+        var other = await c.Resolve<ProjectExplorerService>().CreateProjectAsync(Path.Combine(NewFolder(), "q.fpgaproj"));
+        var otherRow = new ErrorListItem("other", ErrorType.Error, "Yosys", other, null, 1);
+        c.Resolve<IErrorService>().RefreshErrors([otherRow], "Yosys");
 
         RunContextMenu(c, main, project, "Compile");
         var errors = c.Resolve<IErrorService>().Errors;
-        await Until(() => errors.Count > 0);
+        await Until(() => errors.Count > 1);
 
-        var error = Assert.Single(errors);
-        Assert.Equal(("Yosys", ErrorType.Error, 3, "top.v"), (error.Source, error.Type, error.StartLine, error.File?.Header));
+        var error = Assert.Single(errors, e => e.Root == project);
+        Assert.Equal(("Yosys", ErrorType.Error, 3, "my top.v"), (error.Source, error.Type, error.StartLine, error.File?.Header));
+        Assert.Contains(otherRow, errors);
     }
 
     [Avalonia.Headless.XUnit.AvaloniaFact]

@@ -11,10 +11,12 @@ namespace SelvoTix.UniversalFpgaProjectSystem.Models;
 /// <summary>One bit of a port of the top entity.</summary>
 public record FpgaNode(string Name, string Direction)
 {
+    public static string WithoutComments(string verilog) => Regex.Replace(verilog, @"//[^\n]*|/\*.*?\*/", "", RegexOptions.Singleline);
+
     /// <summary>The ports of a Verilog module, one node per bit of a bus.</summary>
     public static List<FpgaNode> ReadPorts(string verilog, string module)
     {
-        verilog = Regex.Replace(verilog, @"//[^\n]*|/\*.*?\*/", "", RegexOptions.Singleline);
+        verilog = WithoutComments(verilog);
         var body = Regex.Match(verilog, $@"\bmodule\s+{module}\b(.*?)\bendmodule\b", RegexOptions.Singleline).Groups[1].Value;
         return Regex.Matches(body, @"\b(input|output|inout)\b\s*(?:wire|reg|logic)?\s*(?:signed\s*)?(?:\[\s*(\d+)\s*:\s*(\d+)\s*\])?([\w\s,]*?)(?=\)|;|\binput\b|\boutput\b|\binout\b)")
             .SelectMany(m => m.Groups[4].Value.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)

@@ -19,7 +19,7 @@ public class UniversalFpgaProjectRoot(string projectFilePath, FpgaService fpgaSe
     public string? TopEntity => (string?)Properties["TopEntity"];
 
     public string? TopModule => TopEntity is { } file && File.Exists(Path.Combine(FullPath, file))
-        ? Regex.Match(File.ReadAllText(Path.Combine(FullPath, file)), @"\bmodule\s+(\w+)") is { Success: true } m ? m.Groups[1].Value : null
+        ? Regex.Match(FpgaNode.WithoutComments(File.ReadAllText(Path.Combine(FullPath, file))), @"(?m)^\s*module\s+(\w+)") is { Success: true } m ? m.Groups[1].Value : null
         : null;
 
     public IEnumerable<IProjectFile> VerilogFiles => this.Descendants().OfType<IProjectFile>().Where(f => f.Extension is ".v" or ".sv");

@@ -25,7 +25,7 @@ public partial class YosysToolchain(IApplicationStateService state, IErrorServic
 
     public string Executable { get; set; } = "yosys";
 
-    [GeneratedRegex(@"^(?:(?<file>[^:\s]+):(?<line>\d+): )?(?<type>ERROR|Warning): (?<text>.*)$")]
+    [GeneratedRegex(@"^(?:(?<file>.+?):(?<line>\d+): )?(?<type>ERROR|Warning): (?<text>.*)$")]
     private static partial Regex MessageRegex();
 
     public async Task<bool> CompileAsync(UniversalFpgaProjectRoot project)
@@ -57,7 +57,7 @@ public partial class YosysToolchain(IApplicationStateService state, IErrorServic
             new ErrorListItem(m.Groups["text"].Value, m.Groups["type"].Value == "ERROR" ? ErrorType.Error : ErrorType.Warning, Name, project,
                 project.Descendants().OfType<IProjectFile>().FirstOrDefault(f => f.FullPath == Path.GetFullPath(m.Groups["file"].Value, project.FullPath)),
                 m.Groups["line"].Success ? int.Parse(m.Groups["line"].Value) : 0)).ToList();
-        errorService.RefreshErrors(items, Name);
+        errorService.RefreshErrors([..errorService.Errors.Where(e => e.Source == Name && e.Root != project), ..items], Name);
         var succeeded = process.ExitCode == 0;
         windowService.ShowNotification(succeeded ? "Compile succeeded" : "Compile failed",
             $"{project.Header}: {items.Count(i => i.Type == ErrorType.Error)} errors, {items.Count(i => i.Type == ErrorType.Warning)} warnings",
