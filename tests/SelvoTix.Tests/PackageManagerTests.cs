@@ -114,5 +114,7 @@ public class PackageManagerTests
             """{ "Dependencies": [ { "Name": "SelvoTix.Core", "MaxVersion": "0.9.0" } ] }""")!.AsObject())));
         Assert.NotNull(PackageService.DisableReason(new("1", "x", System.Text.Json.Nodes.JsonNode.Parse(
             """{ "Dependencies": [ { "Name": "SelvoTix.NotAPart" } ] }""")!.AsObject())));
+        Assert.Null(PackageService.DisableReason(new("1", "x", System.Text.Json.Nodes.JsonNode.Parse(
+            """{ "Dependencies": [ { "Name": "SelvoTix.Core", "MinVersion": "1.0.0", "MaxVersion": "1.0.0" } ] }""")!.AsObject())));
     }
 }

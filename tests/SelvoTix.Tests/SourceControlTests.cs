@@ -57,7 +57,7 @@ public class SourceControlTests
     }
 
     [Avalonia.Headless.XUnit.AvaloniaFact]
-    public async Task CommitStagesEveryChangeAndAnEmptyMessageIsRefused()
+    public async Task CommitStagesEveryChangeAndAnEmptyMessageOrNoChangeIsRefused()
     {
         var (_, vm, folder) = await Repository();
         File.WriteAllText(Path.Combine(folder, "c.v"), "new");
@@ -69,6 +69,8 @@ public class SourceControlTests
         vm.Commit();
 
         Assert.Empty(vm.Changes);
+        vm.CommitMessage = "nothing";
+        vm.Commit();
         using var repository = new LibGit2Sharp.Repository(folder);
         Assert.Equal(("add c", 2), (repository.Head.Tip.MessageShort, repository.Commits.Count()));
     }

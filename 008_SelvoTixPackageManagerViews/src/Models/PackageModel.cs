@@ -15,5 +15,6 @@ public class PackageModel(Package package, InstalledPackage? installedVersion)
     /// <summary>Why the newest version cannot be installed, if it cannot.</summary>
     public string? DisableReason => Latest == null ? "No version to install." : PackageService.DisableReason(Latest);
 
-    public bool UpdateAvailable => InstalledVersion != null && Latest != null && Version.Parse(Latest.Version) > Version.Parse(InstalledVersion.Version);
+    public bool UpdateAvailable => InstalledVersion != null && Latest != null && DisableReason == null &&
+        Version.Parse(Latest.Version) > Version.Parse(InstalledVersion.Version);
 }

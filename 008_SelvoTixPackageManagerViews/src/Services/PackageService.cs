@@ -56,7 +56,8 @@ public class PackageService(IPaths paths, ISettingsService settings, IWindowServ
     {
         foreach (var dependency in version.Manifest?.Deserialize<PackageManifest>(Json)?.Dependencies ?? [])
         {
-            var part = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.GetName().Name == dependency.Name)?.GetName().Version;
+            var part = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.GetName().Name == dependency.Name)?.GetName().Version is { } v
+                ? new Version(v.Major, v.Minor, v.Build) : null;
             if (part == null || (dependency.MinVersion != null && part < Version.Parse(dependency.MinVersion)) ||
                 (dependency.MaxVersion != null && part > Version.Parse(dependency.MaxVersion)))
                 return $"Needs {dependency.Name} {dependency.MinVersion} to {dependency.MaxVersion}, this is {part?.ToString(3) ?? "missing"}.";

@@ -74,13 +74,14 @@ public partial class SourceControlViewModel : ExtendedTool
             Changes.Add(new ChangeItemModel(entry));
     }
 
-    /// <summary>Stages every change and commits it; an empty message is refused.</summary>
+    /// <summary>Stages every change and commits it; an empty message or an empty change list is refused.</summary>
     public void Commit()
     {
         if (WorkingDirectory == null) return;
-        if (string.IsNullOrWhiteSpace(CommitMessage))
+        var refusal = string.IsNullOrWhiteSpace(CommitMessage) ? "Enter a commit message first." : Changes.Count == 0 ? "Nothing to commit." : null;
+        if (refusal != null)
         {
-            _windowService.ShowNotification("Commit", "Enter a commit message first.", NotificationType.Warning);
+            _windowService.ShowNotification("Commit", refusal, NotificationType.Warning);
             return;
         }
         using (var repository = new Repository(WorkingDirectory))
