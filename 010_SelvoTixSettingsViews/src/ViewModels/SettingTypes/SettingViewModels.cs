@@ -1,5 +1,5 @@
-using Avalonia.Data;
 using System.Globalization;
+using Avalonia.Data;
 using SelvoTix.Essentials.Models.Settings;
 
 namespace SelvoTix.Settings.ViewModels.SettingTypes;
