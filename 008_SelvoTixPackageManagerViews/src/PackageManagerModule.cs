@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using Avalonia.Controls;
 using CommunityToolkit.Mvvm.Input;
 using Prism.Ioc;
@@ -37,10 +38,12 @@ public class PackageManagerModule : IModule
         var box = new TextBox { AcceptsReturn = true, MinHeight = 60, Text = string.Join('\n', (List<string>)setting.Value) };
         List<string> Lines() => (box.Text ?? "").Split('\n', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).ToList();
         box.TextChanged += (_, _) => setting.Value = Lines();
-        setting.PropertyChanged += (_, _) =>
+        void Follow(object? sender, PropertyChangedEventArgs e)
         {
             if (!Lines().SequenceEqual((List<string>)setting.Value)) box.Text = string.Join('\n', (List<string>)setting.Value);
-        };
+        }
+        box.AttachedToVisualTree += (_, _) => setting.PropertyChanged += Follow;
+        box.DetachedFromVisualTree += (_, _) => setting.PropertyChanged -= Follow;
         return new StackPanel { Spacing = 3, Children = { new TextBlock { Text = "Package sources (one index address per line)" }, box } };
     }
 }

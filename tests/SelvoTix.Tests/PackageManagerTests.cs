@@ -107,7 +107,7 @@ public class PackageManagerTests
         var (_, _, vm) = await Open(Serve() + "index.json");
 
         var future = vm.ViewSections[0].Items.Single(p => p.PackageModel.Package.Id == "future");
-        Assert.Equal("Needs SelvoTix.Core 9.0.0 to , this is 1.0.0.", future.PackageModel.DisableReason);
+        Assert.Equal("Needs SelvoTix.Core 9.0.0 to any, this is 1.0.0.", future.PackageModel.DisableReason);
         Assert.False(future.MainCommand.CanExecute(null));
         Assert.Null(vm.ViewSections[0].Items[0].PackageModel.DisableReason);
         Assert.NotNull(PackageService.DisableReason(new("1", "x", System.Text.Json.Nodes.JsonNode.Parse(

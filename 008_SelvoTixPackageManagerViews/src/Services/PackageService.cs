@@ -60,7 +60,7 @@ public class PackageService(IPaths paths, ISettingsService settings, IWindowServ
                 ? new Version(v.Major, v.Minor, v.Build) : null;
             if (part == null || (dependency.MinVersion != null && part < Version.Parse(dependency.MinVersion)) ||
                 (dependency.MaxVersion != null && part > Version.Parse(dependency.MaxVersion)))
-                return $"Needs {dependency.Name} {dependency.MinVersion} to {dependency.MaxVersion}, this is {part?.ToString(3) ?? "missing"}.";
+                return $"Needs {dependency.Name} {dependency.MinVersion ?? "any"} to {dependency.MaxVersion ?? "any"}, this is {part?.ToString(3) ?? "missing"}.";
         }
         return null;
     }
