@@ -125,6 +125,7 @@ public class SettingsTests
 
         Setting<SliderSettingViewModel>(vm).ValueText = "18";
         Setting<CheckBoxSettingViewModel>(vm).Setting.Value = false;
+        Setting<ComboBoxSearchSettingViewModel>(vm).Setting.Value = null;
         Setting<ComboBoxSearchSettingViewModel>(vm).Setting.Value = "DejaVu Sans";
         Setting<ComboBoxSettingViewModel>(vm).Setting.Value = "Dark";
         Setting<ColorPickerSettingViewModel>(vm).Setting.Value = Colors.Red;

@@ -69,10 +69,16 @@ public class SourceControlTests
         vm.Commit();
 
         Assert.Empty(vm.Changes);
+        File.WriteAllText(Path.Combine(folder, "d.v"), "new");
+        vm.Refresh();
+        using var repository = new LibGit2Sharp.Repository(folder);
+        Commands.Stage(repository, "*");
+        var signature = new Signature("t", "t@t", DateTimeOffset.Now);
+        repository.Commit("add d", signature, signature);
         vm.CommitMessage = "nothing";
         vm.Commit();
-        using var repository = new LibGit2Sharp.Repository(folder);
-        Assert.Equal(("add c", 2), (repository.Head.Tip.MessageShort, repository.Commits.Count()));
+        Assert.Empty(vm.Changes);
+        Assert.Equal(("add d", 3), (repository.Head.Tip.MessageShort, repository.Commits.Count()));
     }
 
     [Avalonia.Headless.XUnit.AvaloniaFact]

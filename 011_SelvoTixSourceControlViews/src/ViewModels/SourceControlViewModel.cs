@@ -78,6 +78,7 @@ public partial class SourceControlViewModel : ExtendedTool
     public void Commit()
     {
         if (WorkingDirectory == null) return;
+        Refresh();
         var refusal = string.IsNullOrWhiteSpace(CommitMessage) ? "Enter a commit message first." : Changes.Count == 0 ? "Nothing to commit." : null;
         if (refusal != null)
         {

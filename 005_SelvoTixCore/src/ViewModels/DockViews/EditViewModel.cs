@@ -16,7 +16,7 @@ public class EditViewModel : ExtendedDocument
         FullPath = fullPath;
         Editor = new TextEditor { Document = new TextDocument(text) };
         settings.GetSettingObservable<bool>("Editor.ShowLineNumbers").Subscribe(show => Editor.ShowLineNumbers = show);
-        settings.GetSettingObservable<string>("Editor.FontFamily").Subscribe(font => Editor.FontFamily = new FontFamily(font));
+        settings.GetSettingObservable<string>("Editor.FontFamily").Subscribe(font => { if (font != null) Editor.FontFamily = new FontFamily(font); });
         settings.GetSettingObservable<double>("Editor.FontSize").Subscribe(size => Editor.FontSize = size);
         Editor.Document.UndoStack.ClearAll();
         Undo = new RelayCommand(() => Editor.Undo());
