@@ -12,17 +12,21 @@ namespace SelvoTix.LibraryExplorer.Views;
 
 public partial class LibraryExplorerView : UserControl
 {
+    private EventHandler<RoutedEventArgs>? _onSearch;
+
     public LibraryExplorerView()
     {
         InitializeComponent();
         
         this.WhenValueChanged(x => x.DataContext).Subscribe((x) =>
         {
-            // Null or other data contexts are ignored, so searches only reach a
-            // LibraryExplorerViewModel.
+            // The previous view model's search handler is removed. Null or other data contexts are
+            // ignored, so searches only reach the current LibraryExplorerViewModel.
+            if (_onSearch != null) RemoveHandler(SearchBox.SearchEvent, _onSearch);
+            _onSearch = null;
             if (x is not LibraryExplorerViewModel vm) return;
             
-            AddHandler(SearchBox.SearchEvent, (o, i) => vm.OnSearch(), RoutingStrategies.Bubble);
+            AddHandler(SearchBox.SearchEvent, _onSearch = (o, i) => vm.OnSearch(), RoutingStrategies.Bubble);
         });
         
         // The menu is rebuilt on each opening because ConstructContextMenu needs the top level; it

@@ -15,16 +15,21 @@ namespace SelvoTix.ProjectExplorer.Views;
 
 public partial class ProjectExplorerView : UserControl
 {
+    private EventHandler<RoutedEventArgs>? _onSearch;
+
     public ProjectExplorerView()
     {
         InitializeComponent();
 
         this.WhenValueChanged(x => x.DataContext).Subscribe(x =>
         {
-            // A null DataContext or one of any other type gets no search handler.
+            // The previous view model's search handler is removed. A null DataContext or one of any
+            // other type gets no search handler.
+            if (_onSearch != null) RemoveHandler(SearchBox.SearchEvent, _onSearch);
+            _onSearch = null;
             if (x is not ProjectExplorerViewModel vm) return;
 
-            AddHandler(SearchBox.SearchEvent, (o, _) => vm.OnSearch(), RoutingStrategies.Bubble);
+            AddHandler(SearchBox.SearchEvent, _onSearch = (o, _) => vm.OnSearch(), RoutingStrategies.Bubble);
         });
 
         // Menu items are built by the view model each time the menu opens. While the view has no

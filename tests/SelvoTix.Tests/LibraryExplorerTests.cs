@@ -1,7 +1,10 @@
+using Avalonia.Interactivity;
 using Prism.Ioc;
+using SelvoTix.Essentials.Controls;
 using SelvoTix.Essentials.Models;
 using SelvoTix.Essentials.Services;
 using SelvoTix.LibraryExplorer.ViewModels;
+using SelvoTix.LibraryExplorer.Views;
 using SelvoTix.ProjectExplorer.Services;
 using static SelvoTix.Tests.TestApp;
 
@@ -36,9 +39,14 @@ public class LibraryExplorerTests
     public async Task SearchFiltersAndDoubleTabOpensAFile()
     {
         var (c, vm, _) = Libraries();
+        var view = new LibraryExplorerView { DataContext = vm };
 
         vm.SearchString = "TX";
-        vm.OnSearch();
+        view.DataContext = new object();
+        view.RaiseEvent(new RoutedEventArgs(SearchBox.SearchEvent));
+        Assert.Equal("uart", Assert.Single(vm.Items).Header);
+        view.DataContext = vm;
+        view.RaiseEvent(new RoutedEventArgs(SearchBox.SearchEvent));
         var file = Assert.Single(vm.Items);
         await vm.DoubleTab(file);
 

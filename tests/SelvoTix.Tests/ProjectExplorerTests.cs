@@ -5,6 +5,7 @@ using Avalonia.Threading;
 using Avalonia.VisualTree;
 using Prism.Ioc;
 using SelvoTix.Core.Views.Windows;
+using SelvoTix.Essentials.Controls;
 using SelvoTix.Essentials.Models;
 using SelvoTix.Essentials.Services;
 using SelvoTix.ProjectExplorer.Services;
@@ -107,9 +108,14 @@ public class ProjectExplorerTests
     public async Task SearchKeepsTheEntriesWhoseNameHoldsTheText()
     {
         var (_, _, vm, _, root) = await Open();
+        var view = new ProjectExplorerView { DataContext = vm };
 
         vm.SearchString = "TOP";
-        vm.OnSearch();
+        view.DataContext = new object();
+        view.RaiseEvent(new RoutedEventArgs(SearchBox.SearchEvent));
+        Assert.Equal([root], vm.Items);
+        view.DataContext = vm;
+        view.RaiseEvent(new RoutedEventArgs(SearchBox.SearchEvent));
         Assert.Equal(["top.v"], vm.Items.Select(n => n.Header));
         vm.SearchString = "";
         vm.OnSearch();
