@@ -20,8 +20,8 @@ public partial class LibraryExplorerView : UserControl
         
         this.WhenValueChanged(x => x.DataContext).Subscribe((x) =>
         {
-            // The previous view model's search handler is removed. Null or other data contexts are
-            // ignored, so searches only reach the current LibraryExplorerViewModel.
+            // Null or other data contexts are ignored, so searches only reach a
+            // LibraryExplorerViewModel.
             if (_onSearch != null) RemoveHandler(SearchBox.SearchEvent, _onSearch);
             _onSearch = null;
             if (x is not LibraryExplorerViewModel vm) return;

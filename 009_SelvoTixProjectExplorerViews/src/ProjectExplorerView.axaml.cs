@@ -23,8 +23,7 @@ public partial class ProjectExplorerView : UserControl
 
         this.WhenValueChanged(x => x.DataContext).Subscribe(x =>
         {
-            // The previous view model's search handler is removed. A null DataContext or one of any
-            // other type gets no search handler.
+            // A null DataContext or one of any other type gets no search handler.
             if (_onSearch != null) RemoveHandler(SearchBox.SearchEvent, _onSearch);
             _onSearch = null;
             if (x is not ProjectExplorerViewModel vm) return;
