@@ -36,7 +36,7 @@ public class LibraryExplorerTests
     }
 
     [Avalonia.Headless.XUnit.AvaloniaFact]
-    public async Task SearchFiltersAndDoubleTabOpensAFile()
+    public async Task SearchFiltersAndDoubleTapOpensAFile()
     {
         var (c, vm, _) = Libraries();
         var view = new LibraryExplorerView { DataContext = vm };
@@ -48,7 +48,7 @@ public class LibraryExplorerTests
         view.DataContext = vm;
         view.RaiseEvent(new RoutedEventArgs(SearchBox.SearchEvent));
         var file = Assert.Single(vm.Items);
-        await vm.DoubleTab(file);
+        await vm.DoubleTap(file);
 
         Assert.Equal(((IProjectFile)file).FullPath, c.Resolve<IDockService>().CurrentDocument!.FullPath);
     }

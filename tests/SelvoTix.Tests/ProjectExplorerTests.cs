@@ -91,16 +91,16 @@ public class ProjectExplorerTests
     }
 
     [Avalonia.Headless.XUnit.AvaloniaFact]
-    public async Task DoubleTabOpensFilesAndExpandsOrCollapsesFolders()
+    public async Task DoubleTapOpensFilesAndExpandsOrCollapsesFolders()
     {
         var (c, _, vm, _, root) = await Open();
         var src = Node(root, "src");
 
-        await vm.DoubleTab(src);
+        await vm.DoubleTap(src);
         Assert.True(src.IsExpanded);
-        await vm.DoubleTab(src);
+        await vm.DoubleTap(src);
         Assert.False(src.IsExpanded);
-        await vm.DoubleTab(Node(src, "top.v"));
+        await vm.DoubleTap(Node(src, "top.v"));
         Assert.Equal(Node(src, "top.v").FullPath, c.Resolve<IDockService>().CurrentDocument!.FullPath);
     }
 

@@ -45,7 +45,7 @@ public partial class LibraryExplorerViewModel : ExtendedTool
         ? _libraries.Children
         : _libraries.Descendants().Where(n => n.Header.Contains(SearchString, StringComparison.OrdinalIgnoreCase)).ToList();
 
-    public async Task DoubleTab(IProjectExplorerNode node)
+    public async Task DoubleTap(IProjectExplorerNode node)
     {
         if (node is IProjectFile file) await _dockService.OpenFileAsync(file.FullPath);
         else node.IsExpanded = !node.IsExpanded;

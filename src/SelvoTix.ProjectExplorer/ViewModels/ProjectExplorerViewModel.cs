@@ -79,7 +79,7 @@ public partial class ProjectExplorerViewModel : ExtendedTool
         foreach (var file in files) await _service.OpenProjectAsync(file.TryGetLocalPath()!);
     }
 
-    public async Task DoubleTab(IProjectExplorerNode node)
+    public async Task DoubleTap(IProjectExplorerNode node)
     {
         if (node is IProjectFile file) await _dockService.OpenFileAsync(file.FullPath);
         else node.IsExpanded = !node.IsExpanded;
