@@ -83,7 +83,7 @@ public class CoreTests
         var stop = view.GetVisualDescendants().OfType<Button>().Single(b => b.Parent is StackPanel { Children: [Separator, ..] });
         var terminated = 0;
 
-        var untermable = state.AddState("Indexing");
+        var indexing = state.AddState("Indexing");
         Dispatcher.UIThread.RunJobs();
         Assert.False(stop.IsEffectivelyVisible);
         var process = state.AddState("Compiling", AppState.Loading, () => terminated++);
@@ -99,7 +99,7 @@ public class CoreTests
         await Until(() => terminated == 1);
 
         state.RemoveState(process);
-        state.RemoveState(untermable);
+        state.RemoveState(indexing);
         Assert.Equal(AppState.Idle, state.ActiveProcess.State);
     }
 
