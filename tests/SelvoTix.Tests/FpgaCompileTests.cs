@@ -82,6 +82,11 @@ public class FpgaCompileTests
     public async Task TerminatingTheProcessEndsTheCompile()
     {
         var (c, _, project) = await Project();
+        // Yosys ends this design within milliseconds, so a stand-in that runs for a minute is terminated instead.
+        var slow = Path.Combine(NewFolder(), "slow-yosys");
+        File.WriteAllText(slow, "#!/bin/sh\nsleep 60\n");
+        File.SetUnixFileMode(slow, UnixFileMode.UserRead | UnixFileMode.UserExecute);
+        c.Resolve<YosysToolchain>().Executable = slow;
 
         var compile = c.Resolve<FpgaService>().CompileAsync(project);
         c.Resolve<IApplicationStateService>().ActiveProcess.Terminate!();
