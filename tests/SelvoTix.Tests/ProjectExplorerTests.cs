@@ -137,6 +137,8 @@ public class ProjectExplorerTests
         Node(root, "notes.txt").RequestRename!("readme.txt");
         Assert.True(File.Exists(Path.Combine(root.FullPath, "readme.txt")));
         Assert.Contains(root.Children!, n => n.Header == "readme.txt");
+        Node(root, "readme.txt").RequestRename!("a.txt");
+        Assert.Equal(["src", "a.txt", "demo.fpgaproj"], root.Children!.Select(n => n.Header));
 
         Select(vm, root);
         vm.ConstructContextMenu(topLevel);

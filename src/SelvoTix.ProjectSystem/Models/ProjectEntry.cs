@@ -58,7 +58,9 @@ public class ProjectFolder(string header, IProjectFolder? topFolder) : ProjectEn
         {
             var (name, folder) = onDisk[i];
             if (i < Children.Count && ((ProjectEntry)Children[i]).Header == name) continue;
-            Children.Insert(i, folder ? new ProjectFolder(name, this) : ((ProjectRoot)Root).CreateFile(name, this));
+            var later = Children.Skip(i + 1).Cast<ProjectEntry>().FirstOrDefault(c => c.Header == name);
+            if (later != null) Children.Move(Children.IndexOf(later), i);
+            else Children.Insert(i, folder ? new ProjectFolder(name, this) : ((ProjectRoot)Root).CreateFile(name, this));
         }
         foreach (var child in Children.OfType<ProjectFolder>()) child.Sync();
     }
